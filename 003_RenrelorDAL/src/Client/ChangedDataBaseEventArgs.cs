@@ -1,0 +1,9 @@
+using Renrelor.DAL.Common.Enums;
+
+namespace Renrelor.DAL.Client
+{
+    /// <summary>
+    /// Raised with the table type whose data changed.
+    /// </summary>
+    public delegate void ChangedDataBaseEventHandler(EntityTypes tableID);
+}

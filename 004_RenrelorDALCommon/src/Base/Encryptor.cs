@@ -1,0 +1,106 @@
+using System;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace Renrelor.DAL.Common.Base
+{
+    public class Encryptor
+    {
+        public static bool EncryptText(string strText, ref string result)
+        {
+            return Encrypt(strText, "ENCRYPTION_KEY_PLACEHOLDER", ref result);
+        }
+
+        public static bool DecryptText(string strText, ref string result)
+        {
+            return Decrypt(strText, "ENCRYPTION_KEY_PLACEHOLDER", ref result);
+        }
+
+        public static string EncryptTextWithExtraKey(string strText, string strEncrKey)
+        {
+            string result = string.Empty;
+            if (string.IsNullOrEmpty(strText) || !Encrypt(strText, "ENCRYPTION_KEY_PLACEHOLDER" + strEncrKey, ref result))
+            {
+                result = strText;
+            }
+            return result;
+        }
+
+        public static string DecryptTextWithExtraKey(string strText, string sDecrKey)
+        {
+            string result = string.Empty;
+            if (string.IsNullOrEmpty(strText) || !Decrypt(strText, "ENCRYPTION_KEY_PLACEHOLDER" + sDecrKey, ref result))
+            {
+                result = strText;
+            }
+            return result;
+        }
+
+        private static bool Encrypt(string strText, string strEncrKey, ref string result)
+        {
+            byte[] bytes = new byte[0];
+            byte[] rGBIV = new byte[]
+            {
+                18,
+                52,
+                86,
+                120,
+                144,
+                171,
+                205,
+                239
+            };
+            try
+            {
+                bytes = Encoding.UTF8.GetBytes(strEncrKey.Substring(0, 8));
+                DESCryptoServiceProvider dESCryptoServiceProvider = new DESCryptoServiceProvider();
+                byte[] bytes2 = Encoding.UTF8.GetBytes(strText);
+                MemoryStream memoryStream = new MemoryStream();
+                CryptoStream cryptoStream = new CryptoStream(memoryStream, dESCryptoServiceProvider.CreateEncryptor(bytes, rGBIV), CryptoStreamMode.Write);
+                cryptoStream.Write(bytes2, 0, bytes2.Length);
+                cryptoStream.FlushFinalBlock();
+                result = Convert.ToBase64String(memoryStream.ToArray());
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        private static bool Decrypt(string strText, string sDecrKey, ref string result)
+        {
+            byte[] bytes = new byte[0];
+            byte[] rGBIV = new byte[]
+            {
+                18,
+                52,
+                86,
+                120,
+                144,
+                171,
+                205,
+                239
+            };
+            byte[] array = new byte[strText.Length];
+            try
+            {
+                bytes = Encoding.UTF8.GetBytes(sDecrKey.Substring(0, 8));
+                DESCryptoServiceProvider dESCryptoServiceProvider = new DESCryptoServiceProvider();
+                array = Convert.FromBase64String(strText);
+                MemoryStream memoryStream = new MemoryStream();
+                CryptoStream cryptoStream = new CryptoStream(memoryStream, dESCryptoServiceProvider.CreateDecryptor(bytes, rGBIV), CryptoStreamMode.Write);
+                cryptoStream.Write(array, 0, array.Length);
+                cryptoStream.FlushFinalBlock();
+                Encoding uTF = Encoding.UTF8;
+                result = uTF.GetString(memoryStream.ToArray());
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+    }
+}

@@ -1,0 +1,67 @@
+using Renrelor.DAL.Common;
+using Renrelor.NGS.Core.Client.NGSCoreService;
+using log4net;
+using System;
+using System.ServiceModel;
+
+
+namespace Renrelor.NGS.Core.Client
+{
+    [CallbackBehavior(UseSynchronizationContext = false, ConcurrencyMode = ConcurrencyMode.Multiple)]
+    public class NGSCoreClient
+    {
+        private static readonly ILog m_logger = LogManager.GetLogger(typeof(NGSCoreClient));
+
+        private string m_HostManager;
+
+
+        public NGSCoreClient(string hostManager)
+        {
+            m_HostManager = BaseCommunication.NetTcpAddress.Replace("%hostManager%", hostManager);
+        }
+
+        public void BuildNewMACTable(int switchId)
+        {
+            try
+            {
+                // A new channel per call; any failure, including an unreachable service, is only
+                // logged, so callers cannot tell whether the switch was changed.
+                CommunicationsServiceClient p = new CommunicationsServiceClient(BaseCommunication.NetTcpBinding, new EndpointAddress(m_HostManager));
+                p.BuildNewMACTable(switchId);
+            }
+            catch (Exception ex)
+            {
+                m_logger.Error("BuildNewMACTable function thrown Exception: ", ex);
+            }
+        }
+
+        /// <summary>
+        /// Like the other calls, returns normally even when the service call fails.
+        /// </summary>
+        public void EnableDisableSwitchPort(int switchId, string portId, bool disablePort)
+        {
+            try
+            {
+                CommunicationsServiceClient p = new CommunicationsServiceClient(BaseCommunication.NetTcpBinding, new EndpointAddress(m_HostManager));
+                p.EnableDisableSwitchPort(switchId, portId, disablePort);
+            }
+            catch (Exception ex)
+            {
+                m_logger.Error("EnableDisableSwitchPort function thrown Exception: ", ex);
+            }
+        }
+
+        public void SendNotificationToTargerViaNGS(string ngsName, int targetId, ExceptionEntity exception)
+        {
+            try
+            {
+                CommunicationsServiceClient p = new CommunicationsServiceClient(BaseCommunication.NetTcpBinding, new EndpointAddress(m_HostManager));
+                p.SendNotificationToTargerViaNGS(ngsName, targetId, exception);
+            }
+            catch (Exception ex)
+            {
+                m_logger.Error("SendNotificationToTargerViaNGS function thrown Exception: ", ex);
+            }
+        }
+    }
+}
