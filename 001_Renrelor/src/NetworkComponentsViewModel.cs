@@ -3,7 +3,7 @@ using CommonUI.Models;
 using CommonUI.UserControls;
 using Renrelor.DAL.Client;
 using Renrelor.DAL.Common;
-using Renrelor.DAL.Common.Enums;
+using static Renrelor.DAL.Common.Enums;
 using Renrelor.UserControls;
 using Renrelor.Utilities;
 using Renrelor.ViewModels;

@@ -16,7 +16,7 @@ using Renrelor.DAL.Client;
 using Renrelor.ViewModels;
 using Renrelor.Views;
 using Renrelor.UserControls;
-using Renrelor.DAL.Common.Enums;
+using static Renrelor.DAL.Common.Enums;
 using CommonUI.Event;
 using CommonUI.UserControls;
 using CommonUI.Converters;

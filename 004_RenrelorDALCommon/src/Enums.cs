@@ -54,6 +54,7 @@ namespace Renrelor.DAL.Common
             SysLogSetting,
             WMISetting,
             WindowsEventLog,
+            Invalid,
 
             // All table changed
             AllTableChanged = 1001,
@@ -193,6 +194,36 @@ namespace Renrelor.DAL.Common
                     break;
             }
             return tblName;
+        }
+
+        /// <summary>
+        /// The ComponentType ids of AllowedComponentEntity, in the order ComponentImage lists them.
+        /// </summary>
+        public enum AllowedComponentType : int
+        {
+            Camera = 1,
+            Mass_Storage,
+            Server,
+            Switch,
+            Client,
+            Unknown_PC,
+            Engineering_Station,
+            Printer,
+            Access_Control_Edge_Device,
+            Access_Control_Server,
+            Access_Control_Client,
+            Intrusive_Alarm_System,
+            Link_Port,
+            Hot_Spot,
+            IP_Intercom,
+            IP_Phone,
+            IP_Speaker,
+            Mobile_Phone,
+            Wifi_Router,
+            Radar,
+            PLC,
+            UPS,
+            Violation
         }
 
         public enum SecurityPermissions : int

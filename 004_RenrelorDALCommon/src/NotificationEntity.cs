@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
-using Renrelor.DAL.Common.Enums;
+using static Renrelor.DAL.Common.Enums;
 
 namespace Renrelor.DAL.Common
 {

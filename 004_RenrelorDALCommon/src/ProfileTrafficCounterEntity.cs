@@ -1,5 +1,5 @@
 using System.Runtime.Serialization;
-using Renrelor.DAL.Common.Enums;
+using static Renrelor.DAL.Common.Enums;
 
 namespace Renrelor.DAL.Common
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.Serialization;
-using Renrelor.DAL.Common.Enums;
+using static Renrelor.DAL.Common.Enums;
 
 namespace Renrelor.DAL.Common
 {

@@ -1,6 +1,6 @@
 using Renrelor.DAL.Client;
 using Renrelor.DAL.Common;
-using Renrelor.DAL.Common.Enums;
+using static Renrelor.DAL.Common.Enums;
 using Renrelor.UserControls;
 using CommonUI.Utilities;
 using log4net;

@@ -13,7 +13,7 @@ using CommonUI.Models;
 
 using Renrelor.DAL.Client;
 using Renrelor.DAL.Common;
-using Renrelor.DAL.Common.Enums;
+using static Renrelor.DAL.Common.Enums;
 using Renrelor.Models;
 using Renrelor.Utilities;
 

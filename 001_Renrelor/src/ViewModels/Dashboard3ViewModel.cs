@@ -6,7 +6,7 @@ using Microsoft.Practices.Prism.Commands;
 
 using Renrelor.DAL.Client;
 using Renrelor.DAL.Common;
-using Renrelor.DAL.Common.Enums;
+using static Renrelor.DAL.Common.Enums;
 
 using Renrelor.Models;
 using Renrelor.Utilities;

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using Renrelor.Utilities;
-using Renrelor.DAL.Common.Enums;
+using static Renrelor.DAL.Common.Enums;
 using Renrelor.DAL.Common;
 using Renrelor.DAL.Client;
 using Microsoft.Practices.Prism.Commands;

@@ -1,4 +1,4 @@
-using Renrelor.DAL.Common.Enums;
+using static Renrelor.DAL.Common.Enums;
 
 namespace Renrelor.DAL.Client
 {

@@ -1,5 +1,5 @@
 using Renrelor.DAL.Common;
-using Renrelor.DAL.Common.Enums;
+using static Renrelor.DAL.Common.Enums;
 using System;
 using System.Collections.Generic;
 

@@ -5,7 +5,7 @@ using Renrelor.DAL.Client.RenrelorService;
 using System.ServiceModel;
 using Renrelor.DAL.Common;
 using log4net;
-using Renrelor.DAL.Common.Enums;
+using static Renrelor.DAL.Common.Enums;
 using Renrelor.DAL.Common.Base;
 
 

@@ -1,6 +1,6 @@
 using Renrelor.DAL.Common;
 using Renrelor.DAL.Common.Base;
-using Renrelor.DAL.Common.Enums;
+using static Renrelor.DAL.Common.Enums;
 using log4net;
 using System;
 using System.Collections.Generic;

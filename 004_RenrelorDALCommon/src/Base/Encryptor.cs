@@ -27,7 +27,7 @@ namespace Renrelor.DAL.Common.Base
             return result;
         }
 
-        public static string DecryptTextWithExtraKey(string strText, string sDecrKey)
+        public static string DecryptTextWithExtraKey(string strText, string sDecrKey = "")
         {
             string result = string.Empty;
             if (string.IsNullOrEmpty(strText) || !Decrypt(strText, "ENCRYPTION_KEY_PLACEHOLDER" + sDecrKey, ref result))
