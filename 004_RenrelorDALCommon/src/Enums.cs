@@ -55,6 +55,8 @@ namespace Renrelor.DAL.Common
             WMISetting,
             WindowsEventLog,
             Invalid,
+            None,
+            Version,
 
             // All table changed
             AllTableChanged = 1001,
@@ -226,6 +228,27 @@ namespace Renrelor.DAL.Common
             Violation
         }
 
+        /// <summary>
+        /// The names some callers give to AllowedComponentType ids: a camera, and a video
+        /// recorder, which is a server.
+        /// </summary>
+        public enum ComponentTypes : int
+        {
+            IpCamera = AllowedComponentType.Camera,
+            IpCameraSelf = AllowedComponentType.Camera,
+            VideoRecorder = AllowedComponentType.Server
+        }
+
+        /// <summary>
+        /// Vendor ids of the VendorType table, as ComponentIdWithVendor gives them.
+        /// </summary>
+        public enum Camera_vendors : int
+        {
+            Axis = 1001,
+            Avigilon = 1018,
+            Milestone = 1033
+        }
+
         public enum SecurityPermissions : int
         {
             DiscoveryElements = 1,
@@ -271,7 +294,13 @@ namespace Renrelor.DAL.Common
             RemoteConnection,
             FileSharing,
             Multicast,
-            Broadcast
+            Broadcast,
+            Comand,
+            Alarm,
+            Protocol_Weakness,
+            Remote,
+            Attack,
+            Info_Disclosure
         }
 
         /// <summary>
@@ -304,6 +333,18 @@ namespace Renrelor.DAL.Common
                     return "Multicast";
                 case Catgories.Broadcast:
                     return "Broadcast";
+                case Catgories.Comand:
+                    return "Command";
+                case Catgories.Alarm:
+                    return "Alarm";
+                case Catgories.Protocol_Weakness:
+                    return "Protocol Weakness";
+                case Catgories.Remote:
+                    return "Remote";
+                case Catgories.Attack:
+                    return "Attack";
+                case Catgories.Info_Disclosure:
+                    return "Info Disclosure";
                 default:
                     return "Unknown";
             }
@@ -338,6 +379,18 @@ namespace Renrelor.DAL.Common
                     return Catgories.Multicast;
                 case "Broadcast":
                     return Catgories.Broadcast;
+                case "Command":
+                    return Catgories.Comand;
+                case "Alarm":
+                    return Catgories.Alarm;
+                case "Protocol Weakness":
+                    return Catgories.Protocol_Weakness;
+                case "Remote":
+                    return Catgories.Remote;
+                case "Attack":
+                    return Catgories.Attack;
+                case "Info Disclosure":
+                    return Catgories.Info_Disclosure;
                 default:
                     return Catgories.Unknown;
             }
@@ -578,7 +631,8 @@ namespace Renrelor.DAL.Common
             StartSequenceOfOperationsOnTheDB = 5, 
             EndSequenceOfOperationsOnTheDB = 6,
             UpdateLastActivity = 7,
-            UpdateIsIntrusiveMonitoringEnable = 8
+            UpdateIsIntrusiveMonitoringEnable = 8,
+            ModificationType_Write = 9
         }
     }
 }

@@ -4,7 +4,7 @@ namespace Renrelor.DAL.Client
     using System.Collections.Generic;
     using System.Linq;
     using log4net;
-    using Renrelor.DAL.Common.Enums;
+    using static Renrelor.DAL.Common.Enums;
     using Renrelor.DAL.Common;
 
     /// <summary>

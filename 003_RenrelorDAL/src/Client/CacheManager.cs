@@ -7,7 +7,7 @@ namespace Renrelor.DAL.Client
     using System.Reflection;
     using log4net;
     using Renrelor.DAL.Common;
-    using Renrelor.DAL.Common.Enums;
+    using static Renrelor.DAL.Common.Enums;
 
 
     /// <summary>

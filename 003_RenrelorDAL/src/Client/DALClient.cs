@@ -104,11 +104,11 @@ namespace Renrelor.DAL.Client
                 // The InstanceContext wraps this object, so service callbacks such as
                 // OnTableChanged arrive on this instance.
                 m_Client = new CommunicationsServiceClient(new InstanceContext(this), BaseCommunication.NetTcpBinding, new System.ServiceModel.EndpointAddress(m_HostManager));
+                m_Client.InnerDuplexChannel.Faulted += InnerDuplexChannel_Faulted;
                 // This finds the CallbackBehavior declared on this class and raises its
                 // object-graph limit for incoming callback messages.
                 m_Client.Endpoint.Behaviors
                     .Find<CallbackBehaviorAttribute>().MaxItemsInObjectGraph = BaseCommunication.MaxItemsInObjectGraph;
-                m_Client.InnerDuplexChannel.Faulted += InnerDuplexChannel_Faulted;
             }
             catch (Exception e)
             {
@@ -231,6 +231,8 @@ namespace Renrelor.DAL.Client
             catch (Exception e)
             {
                 m_logger.Error("DALClient - ClientReportAlive function thrown Exception: ", e);
+                // Mono leaves a broken channel Opened instead of faulting it.
+                InnerDuplexChannel_Faulted(this, EventArgs.Empty);
             }
         }
 
@@ -426,8 +428,11 @@ namespace Renrelor.DAL.Client
         /// </summary>
         public void OnTableChanged(EntityTypes tableID)
         {
-            if (OnTableChangedEvent != null)
-                OnTableChangedEvent(tableID);
+            // Mono runs callbacks on the thread that reads the replies, so a handler that waits on
+            // a reply would stall it; the handlers run apart, as ConcurrencyMode.Multiple has them.
+            ChangedTableEventHandler handler = OnTableChangedEvent;
+            if (handler != null)
+                System.Threading.Tasks.Task.Run(() => handler(tableID));
         }
     }
 }

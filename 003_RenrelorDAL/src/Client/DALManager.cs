@@ -13,7 +13,6 @@ using System.Timers;
 
 namespace Renrelor.DAL.Client
 {
-    public delegate void ChangedDataBaseEventHandler(EntityTypes tableID);
     public class DALManager : IDisposable
     {
         private bool disposed = false;
@@ -173,7 +172,7 @@ namespace Renrelor.DAL.Client
                     {
                         if (Encryptor.EncryptText(password, ref incriptedPass))
                         {
-                            foreach (Entity securityuserentity in dalclient.GetData(new EntityKey(EntityTypes.Security_User)))
+                            foreach (Entity securityuserentity in dalclient.GetData(new EntityKey(EntityTypes.SecurityUser)))
                             {
                                 SecurityUserEntity user = (SecurityUserEntity)securityuserentity;
                                 if (userName == user.UserName
@@ -272,7 +271,7 @@ namespace Renrelor.DAL.Client
             {
                 switch (tableID)
                 {
-                    case EntityTypes.KnownMac:
+                    case EntityTypes.KnownMAC:
                         m_KnownMACs = null;
                         break;
                     case EntityTypes.NetworkTraffic:
@@ -292,7 +291,7 @@ namespace Renrelor.DAL.Client
                             m_DictionaryProtocols = null;
                         }
                         break;
-                    case EntityTypes.SwitchMacTable:
+                    case EntityTypes.SwitchMAC:
                         lock (m_LockSwitchMAC)
                         {
                             m_SwitchMACs = null;
@@ -375,7 +374,7 @@ namespace Renrelor.DAL.Client
             {
                 try
                 {
-                    return m_DALClient.SetData(ModificationType.StartSequenceOfOperations, EntityTypes.Unknown, new List<Entity>());
+                    return m_DALClient.SetData(ModificationType.StartSequenceOfOperationsOnTheDB, EntityTypes.Invalid, new List<Entity>());
                 }
                 catch (Exception e)
                 {
@@ -387,7 +386,7 @@ namespace Renrelor.DAL.Client
             {
                 try
                 {
-                    return m_DALClient.SetData(ModificationType.EndSequenceOfOperations, EntityTypes.Unknown, new List<Entity>());
+                    return m_DALClient.SetData(ModificationType.EndSequenceOfOperationsOnTheDB, EntityTypes.Invalid, new List<Entity>());
                 }
                 catch (Exception e)
                 {
@@ -653,7 +652,7 @@ namespace Renrelor.DAL.Client
                 {
                     try
                     {
-                        foreach (var entity in m_DALClient.GetData(new EntityKey(EntityTypes.Dashboard)))
+                        foreach (var entity in m_DALClient.GetData(new EntityKey(EntityTypes.DashboardException)))
                         {
                             return (DashboardExceptionEntity)entity;
                         }
@@ -761,9 +760,9 @@ namespace Renrelor.DAL.Client
 
                 try
                 {
-                    TimeRangeKey entityKey = new TimeRangeKey(EntityTypes.ExceptionList, rangeStart, rangeEnd);
+                    TimeRangeKey entityKey = new TimeRangeKey(EntityTypes.Exception, rangeStart, rangeEnd);
 
-                    foreach (var entity in m_DALClient.GetData(new EntityKey(EntityTypes.ExceptionList)))
+                    foreach (var entity in m_DALClient.GetData(entityKey))
                     {
                         ExceptionEntity ev = (ExceptionEntity)entity;
                         exceptionEntitys.Add(ev);
@@ -985,7 +984,7 @@ namespace Renrelor.DAL.Client
                     List<SecurityGroupEntity> result = new List<SecurityGroupEntity>();
                     try
                     {
-                        foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.Security_Group)))
+                        foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.SecurityGroup)))
                         {
                             SecurityGroupEntity securityGroupEntity = (SecurityGroupEntity)entity;
                             result.Add(securityGroupEntity);
@@ -1009,7 +1008,7 @@ namespace Renrelor.DAL.Client
                     List<SecurityUserEntity> result = new List<SecurityUserEntity>();
                     try
                     {
-                        foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.Security_User)))
+                        foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.SecurityUser)))
                         {
                             SecurityUserEntity securityUserEntity = (SecurityUserEntity)entity;
                             result.Add(securityUserEntity);
@@ -1157,7 +1156,7 @@ namespace Renrelor.DAL.Client
                             m_SwitchMACs = new List<SwitchMACEntity>();
                             try
                             {
-                                foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.SwitchMacTable)))
+                                foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.SwitchMAC)))
                                 {
                                     SwitchMACEntity switchMACEntity = (SwitchMACEntity)entity;
                                     m_SwitchMACs.Add(switchMACEntity);
@@ -1348,7 +1347,7 @@ namespace Renrelor.DAL.Client
                         m_KnownMACs = new List<KnownMACEntity>();
                         try
                         {
-                            foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.KnownMac)))
+                            foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.KnownMAC)))
                             {
                                 KnownMACEntity knownMACEntity = (KnownMACEntity)entity;
                                 m_KnownMACs.Add(knownMACEntity);

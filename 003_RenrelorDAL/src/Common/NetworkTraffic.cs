@@ -4,7 +4,7 @@ namespace Renrelor.DAL.Common
     using System.Runtime.Serialization;
     using Renrelor.DAL.Common;
     using System.ServiceModel;
-    using Renrelor.DAL.Common.Enums;
+    using static Renrelor.DAL.Common.Enums;
 
     /// <summary>
     /// One captured flow, sorted into a category when it is constructed. Receivers get the stored
