@@ -1,11 +1,16 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.ServiceModel;
 using System.Threading;
+using Renrelor.Core.Client;
 using Renrelor.DAL.Client;
 using Renrelor.DAL.Common;
 using Renrelor.Services.StandIn;
 using Xunit;
+using Xunit.Abstractions;
+using Xunit.Sdk;
+using System.Linq;
 using static Renrelor.DAL.Common.Enums;
 
 namespace Renrelor.Tests
@@ -17,7 +22,10 @@ namespace Renrelor.Tests
     public class ServicesFixture : IDisposable
     {
         public readonly DALService DAL = new DALService();
-        public ServiceHost DALHost;
+        public readonly NGSCoreService NGS = new NGSCoreService();
+        public readonly string TrafficFolder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        public CoreService Core;
+        public ServiceHost DALHost, CoreHost, NGSHost;
 
         public ServicesFixture()
         {
@@ -29,6 +37,18 @@ namespace Renrelor.Tests
             });
             DALHost = OpenDAL();
             DALManager.GetInstance().Initialize("localhost", true);
+            Directory.CreateDirectory(TrafficFolder);
+            Core = new CoreService(DAL, TrafficFolder);
+            CoreHost = OpenCore();
+            NGSHost = Program.Open(NGS, typeof(INGSCoreService), Program.Address(typeof(Renrelor.NGS.Core.Client.NGSCoreClient)));
+            CoreManager.GetInstance().Initialize("localhost");
+            // It subscribes in the background: Mono can't open one channel from two threads at once.
+            WaitFor(() => CoreManager.GetInstance().IsCoreServiceRunning());
+        }
+
+        public ServiceHost OpenCore()
+        {
+            return Program.Open(Core, typeof(Renrelor.Core.Client.CoreService.ICommunicationsService), Program.Address(typeof(CoreManager)));
         }
 
         public ServiceHost OpenDAL()
@@ -46,6 +66,18 @@ namespace Renrelor.Tests
         public void Dispose()
         {
             DALHost.Abort();
+            CoreHost.Abort();
+            NGSHost.Abort();
+            Directory.Delete(TrafficFolder, true);
+        }
+    }
+
+    /// <summary>Runs a class's tests in the order of their names.</summary>
+    public class ByNameOrderer : ITestCaseOrderer
+    {
+        public IEnumerable<TTestCase> OrderTestCases<TTestCase>(IEnumerable<TTestCase> testCases) where TTestCase : ITestCase
+        {
+            return testCases.OrderBy(t => t.TestMethod.Method.Name);
         }
     }
 

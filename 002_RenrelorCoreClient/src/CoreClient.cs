@@ -103,10 +103,10 @@ namespace Renrelor.Core.Client
 
                 // Creates the client with the InstanceContext argument
                 m_Client = new CommunicationsServiceClient(new InstanceContext(this), BaseCommunication.NetTcpBinding, new EndpointAddress(m_HostManager));
-                ((CallbackBehaviorAttribute)m_Client.Endpoint.Behaviors[typeof(CallbackBehaviorAttribute)]).MaxItemsInObjectGraph = BaseCommunication.MaxItemsInObjectGraph;
 
                 // Add Faulted event.
                 m_Client.InnerDuplexChannel.Faulted += new EventHandler(InnerDuplexChannel_Faulted);
+                ((CallbackBehaviorAttribute)m_Client.Endpoint.Behaviors[typeof(CallbackBehaviorAttribute)]).MaxItemsInObjectGraph = BaseCommunication.MaxItemsInObjectGraph;
             }
             catch (Exception ex)
             {
@@ -236,6 +236,8 @@ namespace Renrelor.Core.Client
             catch (Exception ex)
             {
                 m_logger.Error("CoreClient - ClientReportAlive function thrown Exception: ", ex);
+                // Mono leaves a broken channel Opened instead of faulting it.
+                InnerDuplexChannel_Faulted(this, EventArgs.Empty);
             }
 
             return false;

@@ -4,32 +4,6 @@ namespace Renrelor.Core.Client.CoreService {
     
     
     /// <remarks/>
-    [System.ServiceModel.ServiceContractAttribute(ConfigurationName="CoreService.ICommunicationsService")]
-    public interface ICommunicationsService {
-        
-        [System.ServiceModel.OperationContractAttribute(IsOneWay=true, ProtectionLevel=System.Net.Security.ProtectionLevel.None)]
-        void Subscribe(string strApplicationName);
-        
-        [System.ServiceModel.OperationContractAttribute(IsOneWay=true, ProtectionLevel=System.Net.Security.ProtectionLevel.None)]
-        void Unsubscribe(string strApplicationName);
-        
-        [System.ServiceModel.OperationContractAttribute(IsOneWay=true, ProtectionLevel=System.Net.Security.ProtectionLevel.None)]
-        void ClientReportAlive(string strApplicationName);
-        
-        [System.ServiceModel.OperationContractAttribute(ProtectionLevel=System.Net.Security.ProtectionLevel.None)]
-        System.Collections.Generic.List<string> GetFilesInTimeRange(System.DateTime StartPeriod, System.DateTime EndPeriod, bool includeHTTP);
-        
-        [System.ServiceModel.OperationContractAttribute(ProtectionLevel=System.Net.Security.ProtectionLevel.None)]
-        System.Collections.Generic.List<Renrelor.DAL.Common.NetworkTraffic> GetNetworkTrafficsFromFile(string fileName, string ipFilter, string macFilter);
-        
-        [System.ServiceModel.OperationContractAttribute(ProtectionLevel=System.Net.Security.ProtectionLevel.None)]
-        System.Collections.Generic.List<Renrelor.DAL.Common.ScadaTraffic> GetScadaTrafficsFromFile(string fileName, string ipFilter, string macFilter);
-        
-        [System.ServiceModel.OperationContractAttribute(ProtectionLevel=System.Net.Security.ProtectionLevel.None)]
-        Renrelor.DAL.Common.HttpTraffic GetHTTPTrafficsFromFile(string fileName);
-    }
-    
-    /// <remarks/>
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public class CommunicationsServiceClient : System.ServiceModel.DuplexClientBase<ICommunicationsService>, ICommunicationsService {
