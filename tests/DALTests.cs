@@ -137,6 +137,10 @@ namespace Renrelor.Tests
             Assert.Equal(new[] { 100, 101, 102 }, newest.Select(e => e.Id));
             range.Severity = (short)Severity.Error;
             Assert.Equal(2, Queries.GetExceptions(range, 10, out total).Count);
+            range.Status = (short)Status.NewOpen;
+            Assert.Equal(2, Queries.GetExceptions(range, 10, out total).Count);
+            range.Status = (short)Status.Close;
+            Assert.Empty(Queries.GetExceptions(range, 10, out total));
             Assert.Equal(5, Queries.GetExceptionList(now.AddHours(-1), now.AddHours(1)).Count);
 
             Queries.SetData(ModificationType.Add, EntityTypes.Event, new List<Entity>

@@ -828,9 +828,9 @@ namespace Renrelor
                 {                    
                     switch (tableID)
                     {
-                        case EntityTypes.AllowedComponents:
-                        case EntityTypes.NetworkTraffics:
-                        case EntityTypes.LastNetworkTraffics:
+                        case EntityTypes.AllowedComponent:
+                        case EntityTypes.NetworkTraffic:
+                        case EntityTypes.LastNetworkTraffic:
                             {
                                 m_NeedToUpdateMap = true;
                             }

@@ -530,12 +530,12 @@ namespace Renrelor
                     // table, and only when there are any.
                     if (uncornerItemList.Count > 0)
                     {
-                        Globals.Instance.DALQueries.SetData(ModificationType.Update, EntityTypes.SwitchMAC_Entity, uncornerItemList);
+                        Globals.Instance.DALQueries.SetData(ModificationType.Update, EntityTypes.SwitchMAC, uncornerItemList);
                     }
 
                     if (newSwitchList.Count > 0)
                     {
-                        Globals.Instance.DALQueries.SetData(ModificationType.Update, EntityTypes.SwitchConfiguration_Entity_New, newSwitchList);
+                        Globals.Instance.DALQueries.SetData(ModificationType.Update, EntityTypes.SwitchConfiguration, newSwitchList);
                     }
 
 
@@ -894,8 +894,8 @@ namespace Renrelor
             try
             {
                 if (this.IsViewModelShown && 
-                    (tableID == EntityTypes.AllowedComponent_Entity || tableID == EntityTypes.SwitchMAC_Entity || 
-                    tableID == EntityTypes.SwitchConfiguration_Entity_New))
+                    (tableID == EntityTypes.AllowedComponent || tableID == EntityTypes.SwitchMAC || 
+                    tableID == EntityTypes.SwitchConfiguration))
 
                 {
                     m_NeedToUpdateMap = true;

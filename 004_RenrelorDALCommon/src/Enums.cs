@@ -275,7 +275,11 @@ namespace Renrelor.DAL.Common
         {
             New = 1,
             Open = 2,
-            Close = 3
+            Close = 3,
+            /// <summary>
+            /// A query value only: New or Open.
+            /// </summary>
+            NewOpen = 4
         }
 
         /// <summary>
@@ -504,6 +508,22 @@ namespace Renrelor.DAL.Common
             NotificationFailure    
         }
        
+        /// <summary>
+        /// SwitchEventEntity.Protocol: where a switch event came from.
+        /// </summary>
+        public enum SwitchEventType : int
+        {
+            System = 1
+        }
+
+        /// <summary>
+        /// SwitchEventEntity.Status of an event a user's action raised.
+        /// </summary>
+        public enum UserActionEventType : int
+        {
+            Manuel = 1
+        }
+
         public enum ExceptionType : int
         {
             Elements = 1,

@@ -213,7 +213,8 @@ namespace Renrelor.Services.StandIn
                 DateTime time = Time(row);
                 return time >= range.RangeStart && time <= range.RangeEnd
                     && (range.Severity == null || SameValue(Member(row, "Severity"), range.Severity))
-                    && (range.Status == null || SameValue(Member(row, "Status"), range.Status))
+                    && (range.Status == null || SameValue(Member(row, "Status"), range.Status)
+                        || range.Status == (short)Status.NewOpen && (SameValue(Member(row, "Status"), Status.New) || SameValue(Member(row, "Status"), Status.Open)))
                     && (range.Type == null || SameValue(Member(row, "Type"), range.Type))
                     && (range.IPAddress == null || range.IPAddress.Equals(Member(row, "IP", "SourceIP", "IPAddress")))
                     && (range.FreeText == null || row.GetType().GetProperties().Any(p => p.PropertyType == typeof(string)

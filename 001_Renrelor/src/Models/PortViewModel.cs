@@ -121,7 +121,7 @@ namespace Renrelor.Models
                     {
                         try
                         {
-                            if (Globals.Instance.IsActionPermitted(Renrelor.DAL.Common.Enums.SecurityPermissions.EnableDisableSwitchPort))
+                            if (Globals.Instance.IsActionPermitted(Renrelor.DAL.Common.Enums.SecurityPermissions.SwtichPortControl))
                             {
                                 // The item address takes precedence; the DB setting is used only
                                 // when it is null or empty.
@@ -146,7 +146,7 @@ namespace Renrelor.Models
                                 // The event is written only after the service call returns; if
                                 // that call throws, nothing is recorded.
                                 DALManager.GetInstance().Queries.SetData(Renrelor.DAL.Common.Enums.ModificationType.Add,
-                                      Renrelor.DAL.Common.Enums.EntityTypes.SwitchEventList, entites);
+                                      Renrelor.DAL.Common.Enums.EntityTypes.SwitchEvent, entites);
                             }
                             else
                             {

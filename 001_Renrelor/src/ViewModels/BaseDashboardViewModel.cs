@@ -380,31 +380,31 @@ namespace Renrelor.ViewModels
                 {
                     switch (tableID)
                     {
-                        // Anomaly data changes trigger a rebuild of the throughput chart, while
-                        // system throughput changes refresh only the top data.
-                        case EntityTypes.ANOMALYDATA:
+                        // System throughput changes rebuild the throughput chart, and top data
+                        // changes refresh the top data.
+                        case EntityTypes.SystemThroughput:
                             LoadAreaChartSource();
                             break;
 
-                        case EntityTypes.ALERT:
+                        case EntityTypes.AllowedComponent:
                             LoadDashboardDataCollection();
                             LoadActiveElements();
                             break;
 
                         // Update Edge Devices
-                        case EntityTypes.NGSCONFIGURATION:
-                        case EntityTypes.SWITCHCONFIGURATION:
+                        case EntityTypes.NGSConfiguration:
+                        case EntityTypes.SwitchConfiguration:
                             LoadDashboardDataCollection();
                             break;
 
                         // Update Dashboard Counters
-                        case EntityTypes.DASHBOARDEXCEPTION:
+                        case EntityTypes.DashboardException:
                             DashboardExceptionEntity dashboardExceptionExceptionEntity = Globals.Instance.DALQueries.DashboardException;
                             LoadDashboardAlerts(dashboardExceptionExceptionEntity);
                             UpdateShownElement(dashboardExceptionExceptionEntity);
                             break;
 
-                        case EntityTypes.SYSTEMTHROUGHPUT:
+                        case EntityTypes.TopData:
                             LoadTopData();
                             break;
 

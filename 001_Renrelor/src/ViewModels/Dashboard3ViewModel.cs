@@ -124,7 +124,7 @@ namespace Renrelor.ViewModels
         {
             switch (tableID)
             {
-                case EntityTypes.SWITCHCONFIGURATION:
+                case EntityTypes.SwitchConfiguration:
 
                     if (SelectedSwitch == null)
                     {
@@ -132,7 +132,7 @@ namespace Renrelor.ViewModels
                     }
 
                     break;
-                case EntityTypes.SWITCHMAC:
+                case EntityTypes.SwitchMAC:
                     if (NeedToReload() == true)
                     {
                         OnSelectedSwitchChanged();

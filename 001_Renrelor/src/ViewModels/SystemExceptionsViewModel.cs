@@ -534,7 +534,7 @@ namespace Renrelor.ViewModels
             if (m_SelectedRow.Status == Status.Close)
                 return false;
 
-            if (!Globals.Instance.IsActionPermitted(SecurityPermissions.SystemManipulation))
+            if (!Globals.Instance.IsActionPermitted(SecurityPermissions.ExceptionChangeStatus))
                 return false;
 
             return true;
@@ -554,12 +554,12 @@ namespace Renrelor.ViewModels
                 m_SelectedRow.Status = Status.Close;
                 List<Entity> list = new List<Entity>();
                 list.Add(m_SelectedRow);
-                DALManager.GetInstance().Queries.SetData(ModificationType.Update, EntityTypes.SystemEvents, list);
+                DALManager.GetInstance().Queries.SetData(ModificationType.Update, EntityTypes.Exception, list);
 
                 // add comment to ExceptionsComments table
                 List<Entity> commentList = new List<Entity>();
                 commentList.Add(new ExceptionCommentEntity(m_SelectedRow.Id, DateTime.UtcNow, "Milestone System", oldStatus));
-                DALManager.GetInstance().Queries.SetData(ModificationType.Insert, EntityTypes.SystemComments, commentList);
+                DALManager.GetInstance().Queries.SetData(ModificationType.Add, EntityTypes.ExceptionComment, commentList);
             }
             catch (Exception ex)
             {
@@ -600,10 +600,10 @@ namespace Renrelor.ViewModels
                     switch (param)
                     {
                         case "IP": this.SelectedIP = selectedException.IP; break;
-                        // Enum ToString must produce the same strings as the combo-box items
-                        // ("Low", "Open", ...). Otherwise the selection shows a value that is not
-                        // in the list.
-                        case "Severity": this.SelectedSeverity = selectedException.Severity.ToString(); break;
+                        // The selection must be one of the combo-box items: a severity's value is
+                        // its index in SeverityCollection ("Low", "Medium", "High"), and a
+                        // status's name is its item ("New", "Open", "Close").
+                        case "Severity": this.SelectedSeverity = SeverityCollection[(int)selectedException.Severity]; break;
                         case "Status": this.SelectedStatus = selectedException.Status.ToString(); break;
                     }
 
@@ -696,7 +696,7 @@ namespace Renrelor.ViewModels
                     int totalCount;
                     // The key takes UTC times, while the periods are held in local time, so the
                     // conversion must stay at this point.
-                    TimeRangeKey key = new TimeRangeKey(EntityTypes.SystemEvents, m_LastStartPeriod.ToUniversalTime(), m_LastEndPeriod.ToUniversalTime());
+                    TimeRangeKey key = new TimeRangeKey(EntityTypes.Exception, m_LastStartPeriod.ToUniversalTime(), m_LastEndPeriod.ToUniversalTime());
                     if (string.IsNullOrEmpty(m_LastFilterText) == false)
                         key.FreeText = m_LastFilterText;
                     if (m_LastSelectedIP != "All")
@@ -706,9 +706,9 @@ namespace Renrelor.ViewModels
                     // no severity filter. The status switch below works the same way.
                     switch (m_LastSelectedSeverity)
                     {
-                        case "Low": key.Severity = (short)Renrelor.DAL.Common.Enums.Severity.Low; break;
-                        case "High": key.Severity = (short)Renrelor.DAL.Common.Enums.Severity.High; break;
-                        case "Medium": key.Severity = (short)Renrelor.DAL.Common.Enums.Severity.Medium; break;
+                        case "Low": key.Severity = (short)Renrelor.DAL.Common.Enums.Severity.Info; break;
+                        case "High": key.Severity = (short)Renrelor.DAL.Common.Enums.Severity.Error; break;
+                        case "Medium": key.Severity = (short)Renrelor.DAL.Common.Enums.Severity.Warning; break;
                     }
 
                     switch (m_LastSelectedStatus)
@@ -846,7 +846,7 @@ namespace Renrelor.ViewModels
         {
             try
             {
-                if (this.IsViewModelShown && m_IsLastUpdate && tableID == EntityTypes.SystemEvents)
+                if (this.IsViewModelShown && m_IsLastUpdate && tableID == EntityTypes.Exception)
                     UpdateExceptionRows();
             }
             catch (Exception ex)
