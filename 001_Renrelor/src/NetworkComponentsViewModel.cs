@@ -852,10 +852,9 @@ namespace Renrelor
         {
             lock (m_MapLock)
             {
-                // A refresh runs only when a change was flagged and
-                // Globals.IsContexMenuInShowQueryOpen is true. Otherwise the flag stays set, and
-                // the refresh waits for a later tick.
-                if (m_NeedToUpdateMap && Globals.IsContexMenuInShowQueryOpen)
+                // A refresh runs only when a change was flagged and no item's context menu is
+                // open. Otherwise the flag stays set, and the refresh waits for a later tick.
+                if (m_NeedToUpdateMap && !Globals.IsContexMenuInShowQueryOpen)
                 {
                     UpdateComponentDataBaseChanged();
                 }

@@ -116,8 +116,8 @@ namespace Renrelor.ViewModels
 
         private void InitializeCommands()
         {
-            // The close button and Cancel only set DialogResult to false and do not close the
-            // window passed in; OK also closes it.
+            // The close button and Cancel only set DialogResult to false, and the view closes on
+            // it; OK also closes the window passed in.
             CloseMessageBoxCommand = new DelegateCommand<Window>(Cancel);
             OKCommand = new DelegateCommand<Window>(OK);
             CancelCommand = new DelegateCommand<Window>(Cancel);

@@ -18,6 +18,18 @@ namespace Renrelor.Views
         {
             InitializeComponent();
             AttachDragMoveToCostumeWindow();
+            // OK closes the window itself; Cancel and the close button only set the view model's
+            // DialogResult to false, so the window closes here.
+            DataContextChanged += (sender, e) =>
+            {
+                var viewModel = e.NewValue as ViewModels.RenrelorMessageBoxViewModel;
+                if (viewModel != null)
+                    viewModel.PropertyChanged += (o, args) =>
+                    {
+                        if (args.PropertyName == "DialogResult" && viewModel.DialogResult == false)
+                            Close();
+                    };
+            };
         }
 
         #endregion Constructors And Destructor
@@ -48,8 +60,9 @@ namespace Renrelor.Views
         /// <summary>
         /// Builds a message box owned by the topmost visible window and shows it modally or
         /// modelessly. If that fails, it retries once with the main window as owner and logs a
-        /// second failure. Returns the dialog result for a modal box, and false for a modeless box
-        /// or after a logged failure.
+        /// second failure. Returns the view model's dialog result for a modal box (true for OK,
+        /// false for Cancel, null when closed otherwise), and false for a modeless box or after a
+        /// logged failure.
         /// </summary>
         public static bool? Show(string message, string icon, ViewModels.RenrelorMessageBoxViewModel.MessageBoxButtonsOptions messageBoxButtonsOptions, bool isShowDialog)
         {
@@ -62,7 +75,8 @@ namespace Renrelor.Views
 
                 if (isShowDialog)
                 {
-                    return renrelorMessageBox.ShowDialog();
+                    renrelorMessageBox.ShowDialog();
+                    return renrelorMessageBoxViewModel.DialogResult;
                 }
                 else
                 {
@@ -83,7 +97,8 @@ namespace Renrelor.Views
 
                     if (isShowDialog)
                     {
-                        return renrelorMessageBox.ShowDialog();
+                        renrelorMessageBox.ShowDialog();
+                        return renrelorMessageBoxViewModel.DialogResult;
                     }
                     else
                     {
