@@ -2,6 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using log4net;
+using log4net.Appender;
+using log4net.Config;
+using log4net.Core;
+using MilestoneVanguardPlugin;
+using MilestoneVanguardPlugin.Admin;
+using VideoOS.Platform.Background;
 using Renrelor.Core.Client;
 using Renrelor.DAL.Common;
 using Renrelor.NGS.Core.Client;
@@ -78,7 +85,33 @@ namespace Renrelor.Tests
         }
 
         [Fact]
-        public void C_NotificationsArriveAfterARestartUntilTheManagerIsDisposed()
+        public void C_ThePluginsBackgroundPartLogsTheNotificationsOfTheConfiguredServer()
+        {
+            var log = new MemoryAppender { Threshold = Level.Info };
+            BasicConfigurator.Configure(log);
+            var plugin = new MilestoneVanguardPluginDefinition();
+            plugin.Init();
+            BackgroundPlugin background = plugin.BackgroundPlugins.Single();
+            try
+            {
+                background.Init();
+                Assert.Contains(log.GetEvents(), e => e.RenderedMessage == "No Vanguard server is configured yet.");
+                var item = plugin.ItemNodes.Single().ItemManager.CreateItem("Vanguard");
+                item.Properties[MilestoneVanguardPluginItemManager.AddressProperty] = "localhost";
+                background.Init();
+                m_Services.DAL.SetData(ModificationType.Add, EntityTypes.Notification, new Entity[] { new NotificationEntity { ID = 78, ExceptionName = "Port scan", Severity = Severity.Warning, ExceptionType = ExceptionType.Elements } });
+                Assert.True(ServicesFixture.WaitFor(() => m_Services.Core.Notify("10.0.0.8", 78, "Medium") > 0));
+                Assert.True(ServicesFixture.WaitFor(() => log.GetEvents().Any(e => e.RenderedMessage == "Vanguard notification from 10.0.0.8: Port scan (Medium)")));
+            }
+            finally
+            {
+                background.Close();
+                LogManager.GetRepository().ResetConfiguration();
+            }
+        }
+
+        [Fact]
+        public void D_NotificationsArriveAfterARestartUntilTheManagerIsDisposed()
         {
             CoreManager core = CoreManager.GetInstance();
             Assert.True(ServicesFixture.WaitFor(() => core.IsCoreServiceRunning()));

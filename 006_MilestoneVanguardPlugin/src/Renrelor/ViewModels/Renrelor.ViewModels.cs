@@ -59,6 +59,7 @@ namespace Renrelor.ViewModels
 
             Globals.Instance.ItemUserName = userName;
             Globals.Instance.ItemPassword = password;
+            CoreManager.GetInstance().Initialize(serverIP);
             m_Instance = this;
             m_IsViewModelShown = false;
             m_SACDashboard = new Dashboard3ViewModel();
