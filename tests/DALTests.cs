@@ -156,7 +156,7 @@ namespace Renrelor.Tests
             {
                 new SwitchEventEntity(7, now, 1, 1, "port 3 down"), new SwitchEventEntity(7, now.AddSeconds(-1), 1, 0, "port 3 up"),
             });
-            Assert.Equal(1, Queries.GetSwitchEvents(new TimeRangeKey(EntityTypes.SwitchEvent, now.AddMinutes(-1), now), 1, out total).Count);
+            Assert.Single(Queries.GetSwitchEvents(new TimeRangeKey(EntityTypes.SwitchEvent, now.AddMinutes(-1), now), 1, out total));
             Assert.Equal(2, total);
 
             Queries.SetData(ModificationType.Add, EntityTypes.ExceptionComment, new List<Entity>
