@@ -17,17 +17,9 @@ namespace Renrelor.Services.StandIn
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple, MaxItemsInObjectGraph = int.MaxValue)]
     public class DALService : ICommunicationsService
     {
-        private class Client
-        {
-            public string ApplicationName;
-            public bool IsClient;
-            public ICommunicationsServiceCallback Callback;
-            public DateTime LastAlive;
-        }
-
         private readonly object m_Lock = new object();
         private readonly Dictionary<EntityTypes, List<Entity>> m_Tables = new Dictionary<EntityTypes, List<Entity>>();
-        private readonly Dictionary<object, Client> m_Clients = new Dictionary<object, Client>();
+        private readonly Dictionary<object, ICommunicationsServiceCallback> m_Clients = new Dictionary<object, ICommunicationsServiceCallback>();
 
         public DALService()
         {
@@ -54,10 +46,9 @@ namespace Renrelor.Services.StandIn
 
         public void Subscribe(string strApplicationName, bool isClient)
         {
-            var client = new Client { ApplicationName = strApplicationName, IsClient = isClient, LastAlive = DateTime.UtcNow, Callback = OperationContext.Current.GetCallbackChannel<ICommunicationsServiceCallback>() };
             lock (m_Lock)
             {
-                m_Clients[Session] = client;
+                m_Clients[Session] = OperationContext.Current.GetCallbackChannel<ICommunicationsServiceCallback>();
                 ((LicenseEntity)m_Tables[EntityTypes.License][0]).CurrentConnectedClients = m_Clients.Count;
             }
             Console.WriteLine("DAL: {0} subscribed", strApplicationName);
@@ -75,17 +66,11 @@ namespace Renrelor.Services.StandIn
 
         public void ClientReportAlive(string strApplicationName)
         {
-            lock (m_Lock)
-            {
-                Client client;
-                if (m_Clients.TryGetValue(Session, out client))
-                    client.LastAlive = DateTime.UtcNow;
-            }
         }
 
         public void UpdateTablesChanged(EntityTypes[] lstTablesChanged, Entity[] entityList)
         {
-            List<KeyValuePair<object, Client>> clients;
+            List<KeyValuePair<object, ICommunicationsServiceCallback>> clients;
             lock (m_Lock)
                 clients = m_Clients.ToList();
             foreach (var client in clients)
@@ -93,7 +78,7 @@ namespace Renrelor.Services.StandIn
                 try
                 {
                     foreach (EntityTypes table in lstTablesChanged)
-                        client.Value.Callback.OnTableChanged(table);
+                        client.Value.OnTableChanged(table);
                 }
                 catch (Exception)
                 {

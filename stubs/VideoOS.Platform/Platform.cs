@@ -81,13 +81,11 @@ namespace VideoOS.Platform
         public ItemNode(Guid kind, Guid parentKind, string name, Image image, string namePlural, Image imagePlural,
                         Category category, bool includeInExport, ItemsAllowed itemsAllowed, ItemManager itemManager, List<ItemNode> children)
         {
-            Kind = kind;
             Name = name;
             ItemsAllowed = itemsAllowed;
             ItemManager = itemManager;
         }
 
-        public Guid Kind { get; private set; }
         public string Name { get; private set; }
         public ItemsAllowed ItemsAllowed { get; private set; }
         public ItemManager ItemManager { get; private set; }
