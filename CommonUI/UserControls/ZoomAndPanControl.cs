@@ -125,7 +125,14 @@ namespace CommonUI.UserControls
         public void AnimatedZoomTo(double newContentScale)
         {
             Point focus = new Point(ContentZoomFocusX, ContentZoomFocusY);
-            AnimationHelper.StartAnimation(this, ContentScaleProperty, newContentScale, 0.3, (sender, e) => ZoomAboutPoint(newContentScale, focus));
+            // ContentScale already holds the new value when the animation ends: the offsets put
+            // the focus back at the centre.
+            AnimationHelper.StartAnimation(this, ContentScaleProperty, newContentScale, 0.3, (sender, e) =>
+            {
+                m_ContentOffsetX = Math.Max(0, focus.X - ViewportWidth / 2 / ContentScale);
+                m_ContentOffsetY = Math.Max(0, focus.Y - ViewportHeight / 2 / ContentScale);
+                ScrollToOffsets();
+            });
         }
 
         protected override void OnContentChanged(object oldContent, object newContent)
