@@ -582,9 +582,8 @@ namespace Renrelor.ViewModels
         }
         /// <summary>
         /// Replaces every filter with a single value taken from the selected row. The other filters
-        /// are reset to "All" and the text is cleared. The time range is kept, and the snapshot is
-        /// not refreshed, so the change reaches only the live fields and the next RunQuery, not
-        /// this refresh.
+        /// are reset to "All" and the text is cleared. The time range is kept, and the query runs
+        /// again with the new filters.
         /// </summary>
         void Filter(string param)
         {
@@ -607,7 +606,7 @@ namespace Renrelor.ViewModels
                         case "Status": this.SelectedStatus = selectedException.Status.ToString(); break;
                     }
 
-                    this.UpdateExceptionRows();
+                    this.RunQuery();
                 }
             }
             catch

@@ -28,6 +28,8 @@ namespace Renrelor.ViewModels
             // Globals. The handler stays attached for the life of Globals, so this instance is
             // kept alive with it.
             Globals.Instance.OnChangeSelectedMainViewEvent += OnChangeSelectedMainViewEvent;
+            // Core runs on the host that the DAL uses: the item's address, else the DB setting.
+            CoreManager.GetInstance().Initialize(!string.IsNullOrEmpty(Globals.Instance.ItemIP) ? Globals.Instance.ItemIP : Globals.Instance.DB);
             // The static Instance always points at the most recently constructed view model; an
             // earlier instance keeps its subscription and its timer.
             m_Instance = this;
@@ -59,7 +61,8 @@ namespace Renrelor.ViewModels
 
             Globals.Instance.ItemUserName = userName;
             Globals.Instance.ItemPassword = password;
-            CoreManager.GetInstance().Initialize(serverIP);
+            // Core runs on the host that the DAL uses: the item's address, else the DB setting.
+            CoreManager.GetInstance().Initialize(!string.IsNullOrEmpty(Globals.Instance.ItemIP) ? Globals.Instance.ItemIP : Globals.Instance.DB);
             m_Instance = this;
             m_IsViewModelShown = false;
             m_SACDashboard = new Dashboard3ViewModel();
@@ -268,6 +271,7 @@ namespace Renrelor.ViewModels
             // The DAL check runs first; when it reports not running, the core check is skipped
             // because of short-circuit evaluation.
             IsOffline = !DALManager.GetInstance().Queries.IsDALServiceRunning() || !CoreManager.GetInstance().IsCoreServiceRunning();
+            OnPropertyChanged("ServicesStatusForImageToolTip");
         }
 
         private void InitializeCommands()
