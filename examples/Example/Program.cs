@@ -39,6 +39,7 @@ namespace Renrelor.Example
             Console.WriteLine("Waiting for a notification: type \"notify 10.0.0.5 1 High\" in the stand-ins.");
             Console.WriteLine(notified.WaitOne(60000) ? "Notification received." : "No notification came.");
 
+            Directory.CreateDirectory(trafficFolder);
             File.WriteAllLines(Path.Combine(trafficFolder, "example.csv"), new[]
             {
                 "sourceIP,destinationIP,sourceMAC,destinationMAC,sourcePort,destinationPort,protocolEntity,protocolName,startTime,endTime,inBytes,protocol",
