@@ -73,7 +73,7 @@ namespace Renrelor.Tests
         }
 
         [Fact]
-        public void B_NGSCallsReachTheServiceAndAnUnreachableHostIsOnlyLogged()
+        public void B_NGSCallsReachTheServiceAndAnUnreachableHostThrows()
         {
             var ngs = new NGSCoreClient("localhost");
             ngs.EnableDisableSwitchPort(3, "Gi0/7", true);
@@ -81,7 +81,8 @@ namespace Renrelor.Tests
             ngs.SendNotificationToTargerViaNGS("ngs-1", 9, new ExceptionEntity { Id = 42, Severity = Severity.Error, Status = Status.New });
             lock (m_Services.NGS.Calls)
                 Assert.Equal(new[] { "EnableDisableSwitchPort(3, Gi0/7, True)", "BuildNewMACTable(3)", "SendNotificationToTargerViaNGS(ngs-1, 9, Exception;42)" }, m_Services.NGS.Calls.Skip(m_Services.NGS.Calls.Count - 3));
-            new NGSCoreClient("unreachable.invalid").EnableDisableSwitchPort(3, "Gi0/7", false);
+            Assert.ThrowsAny<Exception>(() => new NGSCoreClient("unreachable.invalid").EnableDisableSwitchPort(3, "Gi0/7", false));
+            Assert.ThrowsAny<Exception>(() => new NGSCoreClient("unreachable.invalid").BuildNewMACTable(3));
         }
 
         [Fact]

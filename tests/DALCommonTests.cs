@@ -26,11 +26,17 @@ namespace Renrelor.Tests
         }
 
         [Fact]
-        public void EntityKeysWithNullKeyAreNeverEqual()
+        public void EntityKeysAreEqualByTypeAndKeyAndFoundInHashSets()
         {
             Assert.Equal(new EntityKey(Enums.EntityTypes.Protocol, 5), new EntityKey(Enums.EntityTypes.Protocol, 5));
             Assert.NotEqual(new EntityKey(Enums.EntityTypes.Protocol, 5), new EntityKey(Enums.EntityTypes.Event, 5));
-            Assert.NotEqual(new EntityKey(Enums.EntityTypes.Protocol), new EntityKey(Enums.EntityTypes.Protocol));
+            Assert.Equal(new EntityKey(Enums.EntityTypes.Protocol), new EntityKey(Enums.EntityTypes.Protocol));
+            var range = new TimeRangeKey(Enums.EntityTypes.Exception, DateTime.Today, DateTime.Now);
+            Assert.Equal(range, range);
+            Assert.NotEqual(range, new TimeRangeKey(Enums.EntityTypes.Exception, DateTime.MinValue, DateTime.Now));
+            var keys = new HashSet<EntityKey> { new EntityKey(Enums.EntityTypes.Protocol, 5), new EntityKey(Enums.EntityTypes.Protocol) };
+            Assert.Contains(new EntityKey(Enums.EntityTypes.Protocol, 5), keys);
+            Assert.Contains(new EntityKey(Enums.EntityTypes.Protocol), keys);
         }
 
         [Fact]

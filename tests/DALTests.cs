@@ -54,6 +54,7 @@ namespace Renrelor.Tests
             Assert.True(Queries.SetData(ModificationType.Add, EntityTypes.Protocol, new List<Entity> { protocol }));
             ProtocolEntity stored = (ProtocolEntity)Queries.GetData(new EntityKey(EntityTypes.Protocol)).Cast<ProtocolEntity>().Single(p => p.Protocol == "MODBUS");
             Assert.True(stored.ID > 0);
+            Assert.Equal(EntityTypes.Protocol, stored.EntityType);
             stored.Protocol = "MODBUS/TCP";
             Assert.True(Queries.SetData(ModificationType.Update, EntityTypes.Protocol, new List<Entity> { stored }));
             Assert.True(ServicesFixture.WaitFor(() => Queries.Protocols.Any(p => p.Protocol == "MODBUS/TCP")));
@@ -95,6 +96,7 @@ namespace Renrelor.Tests
             var other = OtherClient();
             Queries.SetData(ModificationType.Add, EntityTypes.SystemProbe, new List<Entity> { new SystemProbeEntity() });
             int cached = Queries.SystemProbes.Count;
+            List<Entity> held = Queries.GetData(new EntityKey(EntityTypes.SystemProbe));
             // Written without telling the clients: the cache still answers.
             other.SetData(ModificationType.Add, EntityTypes.SystemProbe, new Entity[] { new SystemProbeEntity() });
             Assert.Equal(cached, Queries.SystemProbes.Count);
@@ -104,6 +106,8 @@ namespace Renrelor.Tests
             Assert.Equal(events + 1, Queries.GetEvents(new EventKey()).Count);
             other.UpdateTablesChanged(new[] { EntityTypes.SystemProbe }, new Entity[0]);
             Assert.True(ServicesFixture.WaitFor(() => Queries.SystemProbes.Count == cached + 1));
+            // Rows handed out before the change stay as they were.
+            Assert.Equal(cached, held.Count);
             other.Abort();
         }
 
@@ -207,6 +211,9 @@ namespace Renrelor.Tests
             Assert.Null(Queries.GetComponentIdWithVendor("FFFFFF010203"));
             Assert.Equal("10.0.0.9", Queries.GetIPComponent("10.0.0.9", "00408CAABBCC").IPAddress);
             Assert.Null(Queries.GetIPComponent("10.0.0.9", "000000000000"));
+            // A device allowed later is found too.
+            Queries.SetData(ModificationType.Add, EntityTypes.AllowedComponent, new List<Entity> { new AllowedComponentEntity("10.0.0.7", (int)AllowedComponentType.Camera, DateTime.UtcNow) { MAC = "ACCC8E070707", Vendor = 1001 } });
+            Assert.True(ServicesFixture.WaitFor(() => Queries.GetIPComponent("10.0.0.7", "ACCC8E070707") != null));
         }
 
         [Fact]
@@ -217,6 +224,7 @@ namespace Renrelor.Tests
             {
                 new NetworkTrafficEntity(EntityTypes.NetworkTraffic, "10.4.0.1", "PROFILE1", "10.4.0.2", "PEER", new Dictionary<int, long> { { 5, 100 } }),
                 new NetworkTrafficEntity(EntityTypes.NetworkTraffic, "10.4.0.1", "PROFILE1", "10.4.0.2", "PEER", new Dictionary<int, long> { { 5, 50 }, { 6, 1 } }),
+                new NetworkTrafficEntity(EntityTypes.NetworkTraffic, "10.4.0.3", "CLIENT", "10.4.0.1", "PROFILE1", new Dictionary<int, long> { { 5, 20 } }),
             });
             Queries.SetData(ModificationType.Add, EntityTypes.ProfileTrafficCounter, new List<Entity>
             {
@@ -230,6 +238,18 @@ namespace Renrelor.Tests
             Assert.Equal(3, profile.TotalTrafficCounter.Flows[1]);
             Assert.Equal(10, profile.ProtocolTrafficCounter[5].Bitrate[1]);
             Assert.Equal(7, profile.CategoryTrafficCounter[Catgories.Video].Bitrate[1]);
+            // Traffic the component receives counts too.
+            Assert.Equal(20, profile.SharedNetworkAddresses["10.4.0.3-CLIENT"].ProtocolBitrateCounter[5]);
+            // A few minutes read their own slot; a whole day reads every slot.
+            DateTime morning = DateTime.Today.AddHours(10);
+            Assert.Equal(0, profile.GetBitrate(morning, morning.AddMinutes(5)));
+            Assert.Equal(0, profile.GetNumberOfFlows(morning, morning.AddMinutes(5)));
+            Assert.Equal(3000, profile.GetBitrate(morning, morning.AddDays(1)));
+            // A protocol never seen gives nothing.
+            Assert.Equal(0, profile.GetAverageBitrateForProtocol(morning, 99));
+            Assert.Equal(0, profile.GetNumberOfFlowsForProtocol(morning, 99));
+            // A scaled copy keeps both maps of each peer.
+            Assert.Empty(new ComponentProfile(profile, 2).SharedNetworkAddresses["10.4.0.2-PEER"].CategoryBitrateCounter);
 
             // The temporary profile skips counters that don't parse; the profile itself fails on them.
             Queries.SetData(ModificationType.Add, EntityTypes.TempProfileTrafficCounter, new List<Entity>
@@ -238,6 +258,7 @@ namespace Renrelor.Tests
             });
             ComponentProfile temp = Queries.GetTempComponentProfile(component);
             Assert.Equal(new[] { 1 }, temp.TotalTrafficCounter.Bitrate.Keys);
+            Assert.True(temp.SharedNetworkAddresses.ContainsKey("10.4.0.3-CLIENT"));
             Queries.SetData(ModificationType.Add, EntityTypes.ProfileTrafficCounter, new List<Entity>
             {
                 new ProfileTrafficCounterEntity(EntityTypes.ProfileTrafficCounter, "10.4.0.1", "PROFILE1", 6, "x-9", ""),

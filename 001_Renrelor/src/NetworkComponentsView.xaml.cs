@@ -334,7 +334,7 @@ namespace Renrelor
             double width = dragZoomBorder.Width;
             double height = dragZoomBorder.Height;
 
-            AnimationHelper.StartAnimation(dragZoomBorder, UIElement.OpacityProperty, 0.0, 0.1, null);
+            AnimationHelper.StartAnimation(dragZoomBorder, UIElement.OpacityProperty, 0.0, 0.1, (sender, e) => dragZoomCanvas.Visibility = Visibility.Collapsed);
             zoomAndPanControl.ZoomTo(new Rect(x, y, width, height));
         }
 

@@ -323,7 +323,8 @@ namespace Renrelor
         /// <summary>
         /// Each link is drawn as two connectors sharing the same endpoints and tooltip. A
         /// transparent one 10 units thick gives a wide hit area, and a visible one 3 units thick
-        /// carries the colour.
+        /// carries the colour. The transparent one keeps the link's brush in its Tag, so the
+        /// filters hide it together with the visible one.
         /// </summary>
         private void AddConnector(NetworkItem sourceNetworkItem, NetworkItem destinationNetworkItem, Dictionary<int, long> protocolThroughputs, Brush notSelectedBrush)
         {
@@ -340,7 +341,7 @@ namespace Renrelor
                     strContentProtocols += "\r\n" + protocol.Protocol + " " + LongToThroughput.Convert(item.Value, (m_DiscoveryAllowedComponents == null), 1024);
                 }    
             }
-            var clickableConnector = new Connector(Brushes.Transparent, Brushes.Transparent, lstProtocolId, 10);
+            var clickableConnector = new Connector(Brushes.Transparent, Brushes.Transparent, lstProtocolId, 10) { Tag = notSelectedBrush };
             UpdateConnectorData(clickableConnector, sourceNetworkItem, destinationNetworkItem, strContentProtocols);
 
             var connector = new Connector(m_SelectedBrush, notSelectedBrush, lstProtocolId, 3);
@@ -523,8 +524,9 @@ namespace Renrelor
                             if (protocolsList.FirstOrDefault(p => p.ID == item.Key) == null)
                             {
                                 ProtocolEntity protocol = Globals.Instance.DALQueries.Protocols.FirstOrDefault(p => p.ID == item.Key);
-                                // A protocol ID that is missing from Protocols adds null here.
-                                protocolsList.Add(protocol);
+                                // A protocol ID that is missing from Protocols is not listed.
+                                if (protocol != null)
+                                    protocolsList.Add(protocol);
                             }
                         }
                         lstConnectorKey.Add(key1);
@@ -593,7 +595,7 @@ namespace Renrelor
                                     // It stays visible only when at least one of its protocols is
                                     // selected, so a link with no protocols is hidden.
                                     bool isSame = true;
-                                    if (!m_IsShowRefProfileEnabled && connector.NotSelectedBrush == m_OfflineBrush)
+                                    if (!m_IsShowRefProfileEnabled && (connector.NotSelectedBrush == m_OfflineBrush || connector.Tag == m_OfflineBrush))
                                     {
                                         isSame = false;
                                     }

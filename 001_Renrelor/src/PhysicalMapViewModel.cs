@@ -492,7 +492,7 @@ namespace Renrelor
                                 }
                                 portComponent.ComponentType = (ushort)ComponentEnum.LinkMulticastComponent;
                             }
-                            else if (port.CurrentMAC != port.RefMAC && !isWaningLinkStatus)
+                            else if (!String.Equals(port.CurrentMAC, port.RefMAC, StringComparison.OrdinalIgnoreCase) && !isWaningLinkStatus)
                             {
                                 portComponent.ComponentType = (ushort)ComponentEnum.LinkDuplicateMACportViolation;
                             }

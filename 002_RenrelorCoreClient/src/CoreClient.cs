@@ -116,9 +116,10 @@ namespace Renrelor.Core.Client
             }
         }
         /// <summary>
-        /// Runs on a WCF thread when the channel faults. Clearing m_Client makes the next Client
-        /// access build a fresh proxy. The flag is reset in finally, even when Abort throws, so the
-        /// manager's timer will send Subscribe again.
+        /// Runs on a WCF thread when the channel faults. Clearing m_Client, when the faulted channel
+        /// is still its channel, makes the next Client access build a fresh proxy. The flag is
+        /// reset in finally, even when Abort throws, so the manager's timer will send Subscribe
+        /// again.
         /// </summary>
         void InnerDuplexChannel_Faulted(object sender, EventArgs e)
         {
@@ -126,7 +127,7 @@ namespace Renrelor.Core.Client
             {
                 m_logger.Debug("CoreClient - CommunicationState is faulted for service client.");
 
-                if (m_Client != null)
+                if (m_Client != null && m_Client.InnerDuplexChannel == sender)
                 {
                     m_Client.Abort();
                     m_Client = null;
@@ -237,7 +238,7 @@ namespace Renrelor.Core.Client
             {
                 m_logger.Error("CoreClient - ClientReportAlive function thrown Exception: ", ex);
                 // Mono leaves a broken channel Opened instead of faulting it.
-                InnerDuplexChannel_Faulted(this, EventArgs.Empty);
+                InnerDuplexChannel_Faulted(m_Client?.InnerDuplexChannel, EventArgs.Empty);
             }
 
             return false;

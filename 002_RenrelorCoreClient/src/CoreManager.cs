@@ -95,9 +95,10 @@ namespace Renrelor.Core.Client
                          // Starts the awaiting notification action timer.
                          StartTimer();
 
-                         // A Thread is not a background thread by default, so this loop keeps the
-                         // process alive until Dispose clears _isRunning.
+                         // A background thread, so this loop doesn't keep the process alive when
+                         // the host exits without calling Dispose.
                          Thread _monitorThread = new Thread(new ThreadStart(reportHeartBeat));
+                         _monitorThread.IsBackground = true;
                          _monitorThread.Start();
 
                      });
@@ -226,7 +227,7 @@ namespace Renrelor.Core.Client
         }
         private void StopTimer()
         {
-            m_Timer.Stop();
+            m_Timer?.Stop();
             m_Timer = null;
         }
         /// <summary>

@@ -40,7 +40,7 @@ namespace Renrelor.DAL.Common
             m_EntityType = Enums.EntityTypes.AllowedComponent;
         }
 
-        public AllowedComponentEntity(string ipAddress, int componentType, DateTime lastUpdate)
+        public AllowedComponentEntity(string ipAddress, int componentType, DateTime lastUpdate) : this()
         {
             m_IPAddress = ipAddress;
             m_ComponentType = componentType;

@@ -57,19 +57,20 @@ namespace Renrelor.DAL.Common
                     catch (Exception)
                     {
                         m_logger.Debug("Failed to get NetTcpBinding from app.config, You need to add NetTcpBinding_ICommunicationsService to the app.config.");
-                            m_NetTcpBinding = new NetTcpBinding();                       
+                            NetTcpBinding binding = new NetTcpBinding();                       
                             // The fallback binding has transport security turned off, so the
                             // client must use the same mode as the service.
-                            m_NetTcpBinding.Security.Mode = SecurityMode.None;
+                            binding.Security.Mode = SecurityMode.None;
                             // Each of these keys must be present and parse. A missing key throws a
                             // NullReferenceException and a bad value throws a FormatException,
-                            // both escaping the getter, and m_NetTcpBinding is then left set to a
-                            // half-configured binding for later calls.
-                            m_NetTcpBinding.CloseTimeout = TimeSpan.Parse(MyConfiguration.AppSettings.Settings["CloseTimeout"].Value);
-                            m_NetTcpBinding.OpenTimeout = TimeSpan.Parse(MyConfiguration.AppSettings.Settings["OpenTimeout"].Value);
-                            m_NetTcpBinding.ReceiveTimeout = TimeSpan.Parse(MyConfiguration.AppSettings.Settings["ReceiveTimeout"].Value);
-                            m_NetTcpBinding.SendTimeout = TimeSpan.Parse(MyConfiguration.AppSettings.Settings["SendTimeout"].Value);
-                          m_NetTcpBinding.MaxReceivedMessageSize = Int32.Parse(MyConfiguration.AppSettings.Settings["MaxReceivedMessageSize"].Value);
+                            // both escaping the getter; m_NetTcpBinding stays null, so later calls
+                            // read the settings again.
+                            binding.CloseTimeout = TimeSpan.Parse(MyConfiguration.AppSettings.Settings["CloseTimeout"].Value);
+                            binding.OpenTimeout = TimeSpan.Parse(MyConfiguration.AppSettings.Settings["OpenTimeout"].Value);
+                            binding.ReceiveTimeout = TimeSpan.Parse(MyConfiguration.AppSettings.Settings["ReceiveTimeout"].Value);
+                            binding.SendTimeout = TimeSpan.Parse(MyConfiguration.AppSettings.Settings["SendTimeout"].Value);
+                          binding.MaxReceivedMessageSize = Int32.Parse(MyConfiguration.AppSettings.Settings["MaxReceivedMessageSize"].Value);
+                          m_NetTcpBinding = binding;
                           m_logger.Info("Load the default NetTcpBinding parameter from Renrelor.Common app.config");
                     }
                 }

@@ -18,7 +18,7 @@ namespace Renrelor.DAL.Common
             m_EntityType = Enums.EntityTypes.ComponentType;
         }
 
-        public ComponentTypeEntity(string name, string description, string imageFileName)
+        public ComponentTypeEntity(string name, string description, string imageFileName) : this()
         {
             m_Name = name;
             m_Description = description;

@@ -145,18 +145,22 @@ namespace Renrelor.DAL.Common
         }
 
         /// <summary>
-        /// Two keys are equal only if the types match and the other key is non-null. Two keys that
-        /// both hold null are therefore never equal, even with the same type.
+        /// Two keys are equal if the types and the keys match. Of keys that hold null, only plain
+        /// type-only keys equal each other; a time-range or event key equals only itself.
         /// </summary>
         public override bool Equals(object obj)
         {
             if (obj == null)
                 return false;
+            if (ReferenceEquals(this, obj))
+                return true;
 
             EntityKey objAsPart = obj as EntityKey;
             if (objAsPart == null)
                 return false;
             else if (objAsPart.entityType == entityType && objAsPart.key!= null && objAsPart.key.Equals(key))
+                return true;
+            else if (objAsPart.entityType == entityType && objAsPart.key == null && key == null && GetType() == typeof(EntityKey) && obj.GetType() == typeof(EntityKey))
                 return true;
 
             return false;
@@ -164,9 +168,8 @@ namespace Renrelor.DAL.Common
 
         public override int GetHashCode()
         {
-            // This is the reference hash, so equal keys can get different hashes and will not be
-            // found in a Dictionary or HashSet lookup.
-            return base.GetHashCode();
+            // Built from the same type and key that Equals compares.
+            return entityType.GetHashCode() ^ (key == null ? 0 : key.GetHashCode());
         }
     }
 }

@@ -148,7 +148,7 @@ namespace Renrelor.DAL.Common
         #region Ovveride Functions
         public override string ToString()
         {
-            return "Exception;" + m_Id;
+            return "Event;" + m_Id;
         }
 
         public override object GetEntityKey()

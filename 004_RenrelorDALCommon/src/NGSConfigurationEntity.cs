@@ -39,7 +39,7 @@ namespace Renrelor.DAL.Common
 		
 		#region Constructors
 		/// <summary>
-		/// Sets the entity type; the parameterised constructor does not.
+		/// Sets the entity type; the parameterised constructor calls this one first.
 		/// </summary>
 		public NGSConfigurationEntity()
 		{
@@ -47,11 +47,11 @@ namespace Renrelor.DAL.Common
 		}
 
 		/// <summary>
-		/// Leaves the id at zero and the entity type unset; credentials are stored as passed and
+		/// Leaves the id at zero; credentials are stored as passed and
 		/// the monitored list is kept by reference.
 		/// </summary>
 		public NGSConfigurationEntity(string description, string userName, string password, string comPort, int boundRate, int dataBit, int parity, double stopBit, int flowControl, Enums.NGSProtocolTypes protocolType,
-			List<int> monitordList, bool isEnable, int timeBetweenQueries)
+			List<int> monitordList, bool isEnable, int timeBetweenQueries) : this()
 		{
 			m_Description = description;
 			m_UserName = userName;

@@ -178,14 +178,14 @@ namespace Renrelor.DAL.Common
         }
 
         /// <summary>
-        /// Leaves ID at zero, the entity type unset and ExceptionRules null, unlike the
-        /// parameterless constructor; the two lists are stored as passed, not copied.
+        /// Leaves ID at zero; the entity type and ExceptionRules come from the parameterless
+        /// constructor; the two lists are stored as passed, not copied.
         /// </summary>
         public NotificationEntity(string exceptionName, ExceptionType exceptionType, Severity severity,
             bool enabled,
             bool isMessageNotificationEnabled, bool isSoundNotificationEnabled, bool isEmailNotificationEnabled, bool isLaunchAppNotificationEnabled,
             string messageNotification, string soundNotification, string emailNotification, string launchAppNotification,
-            List<TCPCommunicationEntity> tcpCommunications, List<SerialCommunicationEntity> serialCommunications)
+            List<TCPCommunicationEntity> tcpCommunications, List<SerialCommunicationEntity> serialCommunications) : this()
         {
             m_ExceptionName = exceptionName;
             m_ExceptionType = exceptionType;

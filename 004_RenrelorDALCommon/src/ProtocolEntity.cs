@@ -28,9 +28,9 @@ namespace Renrelor.DAL.Common
             m_EntityType = EntityTypes.Protocol;
         }
         /// <summary>
-        /// Does not set the entity type, unlike the parameterless constructor.
+        /// Sets the entity type through the parameterless constructor.
         /// </summary>
-        public ProtocolEntity(string protocol)
+        public ProtocolEntity(string protocol) : this()
         {
             m_strProtocol = protocol;
         }

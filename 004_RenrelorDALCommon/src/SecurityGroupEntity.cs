@@ -26,10 +26,10 @@ namespace Renrelor.DAL.Common
 		}
 
 		/// <summary>
-		/// Does not set the entity type, unlike the parameterless constructor; the permission list
+		/// Sets the entity type through the parameterless constructor; the permission list
 		/// is stored by reference, so later changes to it by the caller show here.
 		/// </summary>
-		public SecurityGroupEntity(int id,string name,string description,bool isPermenent,List<Enums.SecurityPermissions> securityPermissions)
+		public SecurityGroupEntity(int id,string name,string description,bool isPermenent,List<Enums.SecurityPermissions> securityPermissions) : this()
 		{
             m_nID = id;
             m_Name = name;

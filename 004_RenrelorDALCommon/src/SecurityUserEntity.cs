@@ -19,7 +19,7 @@ namespace Renrelor.DAL.Common
 		
 		#region Constructors
 		/// <summary>
-		/// Sets the entity type; the parameterised constructor does not.
+		/// Sets the entity type; the parameterised constructor calls this one first.
 		/// </summary>
 		public SecurityUserEntity()
 		{
@@ -27,10 +27,10 @@ namespace Renrelor.DAL.Common
 		}
 
 		/// <summary>
-		/// Leaves the id at zero and the entity type unset; the password is stored exactly as
+		/// Leaves the id at zero; the password is stored exactly as
 		/// passed, with no decryption.
 		/// </summary>
-		public SecurityUserEntity(string userName, string password, string firstName, string lastName,int securityGroupId, bool isPermenent)
+		public SecurityUserEntity(string userName, string password, string firstName, string lastName,int securityGroupId, bool isPermenent) : this()
 		{
             m_UserName = userName;
             m_Password = password;

@@ -34,12 +34,12 @@ namespace Renrelor.DAL.Common
         }
 
         /// <summary>
-        /// Leaves ID at 0 and does not set the entity type. The boundRate value is stored
+        /// Leaves ID at 0; the entity type comes from the parameterless constructor. The boundRate value is stored
         /// unchanged, with no range check on it or on any other argument.
         /// </summary>
         public SerialCommunicationEntity(string description, string userName, string password, string comPort, 
                                     int boundRate, int dataBit, int parity, double stopBit, int flowControl, 
-                                    CommunicationTypes protocolType, bool isEnable)
+                                    CommunicationTypes protocolType, bool isEnable) : this()
         {
             m_Description = description;
             m_UserName = userName;

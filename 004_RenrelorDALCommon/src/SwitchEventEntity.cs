@@ -21,7 +21,7 @@ namespace Renrelor.DAL.Common
 		
 		#region Constructors
 		/// <summary>
-		/// Sets the entity type; the parameterised constructor does not.
+		/// Sets the entity type; the parameterised constructor calls this one first.
 		/// </summary>
 		public SwitchEventEntity()
 		{
@@ -29,10 +29,10 @@ namespace Renrelor.DAL.Common
 		}
 
 		/// <summary>
-		/// Leaves the id at zero and the entity type unset; the time is stored as given, without
+		/// Leaves the id at zero; the time is stored as given, without
 		/// converting its kind.
 		/// </summary>
-		public SwitchEventEntity(int switchId, DateTime time, int protocol, int status, string content)
+		public SwitchEventEntity(int switchId, DateTime time, int protocol, int status, string content) : this()
 		{
 			m_nSwitchId = switchId;
 			m_Time = time;

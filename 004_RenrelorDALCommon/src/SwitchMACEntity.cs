@@ -29,8 +29,7 @@ namespace Renrelor.DAL.Common
         #endregion
 
         /// <summary>
-        /// Only this constructor sets the entity type; the parameterized one below leaves
-        /// m_EntityType as the base class has it.
+        /// Sets the entity type; the parameterized one below calls this one first.
         /// </summary>
         public SwitchMACEntity()
         {
@@ -38,10 +37,10 @@ namespace Renrelor.DAL.Common
         }
 
         /// <summary>
-        /// Does not set ID, PointX or PointY, and does not set the entity type. ID stays 0 until
+        /// Does not set ID, PointX or PointY. ID stays 0 until
         /// assigned, so GetEntityKey returns 0 for every entity built this way until then.
         /// </summary>
-        public SwitchMACEntity(int switchId, int port, bool currentLinkStatus, bool refLinkStatus, bool currentPortStatus, bool refPortStatus, string portName, string currentMAC, string refMAC)
+        public SwitchMACEntity(int switchId, int port, bool currentLinkStatus, bool refLinkStatus, bool currentPortStatus, bool refPortStatus, string portName, string currentMAC, string refMAC) : this()
         {
             m_nSwitchId = switchId;
             m_Port = port;

@@ -15,10 +15,11 @@ namespace Renrelor.DAL.Common
 		
 		#region Constructors
 		/// <summary>
-		/// Leaves the entity type unset; only the parameterised constructor records SysLogSetting.
+		/// Sets the entity type, as the parameterised constructor does.
 		/// </summary>
 		public SysLogSettingEntity()
 		{
+			m_EntityType = Enums.EntityTypes.SysLogSetting;
 		}
 
 		/// <summary>

@@ -84,10 +84,10 @@ namespace Renrelor.DAL.Common
             m_EntityType = EntityTypes.SystemProbe;
         }
         /// <summary>
-        /// Leaves the entity type unset and ID at zero. A new probe starts with no activity and
+        /// Leaves ID at zero; the entity type comes from the parameterless constructor. A new probe starts with no activity and
         /// online.
         /// </summary>
-        public SystemProbeEntity(string hostname, string description, string userName, string password, string path)
+        public SystemProbeEntity(string hostname, string description, string userName, string password, string path) : this()
         {
             m_HostName = hostname;
             m_Description = description;

@@ -36,9 +36,9 @@ namespace Renrelor.DAL.Common
         }
 
         /// <summary>
-        /// Does not set the entity type, unlike the parameterless constructor.
+        /// Sets the entity type through the parameterless constructor.
         /// </summary>
-        public SystemThroughputEntity(DateTime time, Int64 throughput)
+        public SystemThroughputEntity(DateTime time, Int64 throughput) : this()
         {
             m_Throughput = throughput;
             m_Time = time;

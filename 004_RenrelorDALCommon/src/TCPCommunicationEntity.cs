@@ -31,10 +31,9 @@ namespace Renrelor.DAL.Common
         }
 
         /// <summary>
-        /// Leaves ID at 0 and does not set the entity type; only the parameterless constructor does
-        /// that.
+        /// Leaves ID at 0; the entity type comes from the parameterless constructor.
         /// </summary>
-        public TCPCommunicationEntity(string hostname, string description, string userName, string password, int port, CommunicationTypes protocolType, bool isEnable, bool isKeepAliveEnable, NGSConfigurationEntity ngs)
+        public TCPCommunicationEntity(string hostname, string description, string userName, string password, int port, CommunicationTypes protocolType, bool isEnable, bool isKeepAliveEnable, NGSConfigurationEntity ngs) : this()
         {
             m_HostName = hostname;
             m_Description = description;

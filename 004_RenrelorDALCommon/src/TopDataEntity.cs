@@ -94,13 +94,13 @@ namespace Renrelor.DAL.Common
         }
 
         /// <summary>
-        /// Leaves the entity type unset and ID at zero, unlike the parameterless constructor.
+        /// Leaves ID at zero; the entity type comes from the parameterless constructor.
         /// </summary>
         public TopDataEntity(int protocolId, long throughput, string ipName, int flowsCount,
             string conversationsFlowsName,
             int conversationsFlowsCount,
             string conversationsThroughputName,
-            long conversationsThroughputCount)
+            long conversationsThroughputCount) : this()
         {
             m_ProtocolId = protocolId;
             m_Throughput = throughput;

@@ -43,7 +43,7 @@ namespace Renrelor.DAL.Common
                                       int? destinationPort,
                                       string pluginField,
                                       string content,
-                                      string description)
+                                      string description) : this()
         {
             m_Enabled = enabled;
             m_strSource = source;
@@ -174,8 +174,7 @@ namespace Renrelor.DAL.Common
 
         /// <summary>
         /// Ignores ID, ports, content and the enabled flag, so two rules that differ only in port
-        /// are equal. GetHashCode is not overridden to match, which affects use of this type in
-        /// hash-based collections.
+        /// are equal. GetHashCode uses the same three fields.
         /// </summary>
         public override bool Equals(Object obj)
         {
@@ -196,6 +195,11 @@ namespace Renrelor.DAL.Common
             }
 
             return false;
+        }
+
+        public override int GetHashCode()
+        {
+            return (Source ?? "").GetHashCode() ^ (Destination ?? "").GetHashCode() ^ Protocol.GetHashCode();
         }
 
         /// <summary>

@@ -192,7 +192,7 @@ namespace Renrelor.DAL.Common
         }
 
         /// <summary>
-        /// Leaves ID at zero and the entity type unset, unlike the parameterless constructor.
+        /// Leaves ID at zero; the entity type comes from the parameterless constructor.
         /// Arguments run in the same order as the fields, so keep them aligned when adding one.
         /// </summary>
         public VendorSDKEntity(int vendorId,
@@ -214,7 +214,7 @@ namespace Renrelor.DAL.Common
             string bitrateUpdate,
             string fpsUpdate,
             string ptzCommands,
-            string firmwareUpdate)
+            string firmwareUpdate) : this()
         {
             m_nVendorId = vendorId;
             m_ModelNamePrefix = modelNamePrefix;

@@ -42,9 +42,9 @@ namespace Renrelor.DAL.Common
         }
 
         /// <summary>
-        /// Does not set the entity type, unlike the parameterless constructor.
+        /// Sets the entity type through the parameterless constructor.
         /// </summary>
-        public VendorTypeEntity(string name, int componentTypeId)
+        public VendorTypeEntity(string name, int componentTypeId) : this()
         {
             m_Name = name;
             m_nComponentTypeId = componentTypeId;

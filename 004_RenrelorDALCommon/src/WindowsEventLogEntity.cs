@@ -20,11 +20,11 @@ namespace Renrelor.DAL.Common
 		
 		#region Constructors
 		/// <summary>
-		/// Leaves the entity type unset; only the parameterised constructor records
-		/// WindowsEventLog.
+		/// Sets the entity type, as the parameterised constructor does.
 		/// </summary>
 		public WindowsEventLogEntity()
 		{
+			m_EntityType = Enums.EntityTypes.WindowsEventLog;
 		}
 
 		/// <summary>

@@ -24,19 +24,21 @@ namespace Renrelor.NGS.Core.Client
         {
             try
             {
-                // A new channel per call; any failure, including an unreachable service, is only
-                // logged, so callers cannot tell whether the switch was changed.
+                // A new channel per call, closed after it; any failure, including an unreachable
+                // service, is logged and rethrown, so callers know the switch was not changed.
                 CommunicationsServiceClient p = new CommunicationsServiceClient(BaseCommunication.NetTcpBinding, new EndpointAddress(m_HostManager));
                 p.BuildNewMACTable(switchId);
+                p.Close();
             }
             catch (Exception ex)
             {
                 m_logger.Error("BuildNewMACTable function thrown Exception: ", ex);
+                throw;
             }
         }
 
         /// <summary>
-        /// Like the other calls, returns normally even when the service call fails.
+        /// Like the other calls, rethrows when the service call fails.
         /// </summary>
         public void EnableDisableSwitchPort(int switchId, string portId, bool disablePort)
         {
@@ -44,10 +46,12 @@ namespace Renrelor.NGS.Core.Client
             {
                 CommunicationsServiceClient p = new CommunicationsServiceClient(BaseCommunication.NetTcpBinding, new EndpointAddress(m_HostManager));
                 p.EnableDisableSwitchPort(switchId, portId, disablePort);
+                p.Close();
             }
             catch (Exception ex)
             {
                 m_logger.Error("EnableDisableSwitchPort function thrown Exception: ", ex);
+                throw;
             }
         }
 
@@ -57,10 +61,12 @@ namespace Renrelor.NGS.Core.Client
             {
                 CommunicationsServiceClient p = new CommunicationsServiceClient(BaseCommunication.NetTcpBinding, new EndpointAddress(m_HostManager));
                 p.SendNotificationToTargerViaNGS(ngsName, targetId, exception);
+                p.Close();
             }
             catch (Exception ex)
             {
                 m_logger.Error("SendNotificationToTargerViaNGS function thrown Exception: ", ex);
+                throw;
             }
         }
     }

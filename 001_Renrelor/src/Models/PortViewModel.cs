@@ -144,9 +144,13 @@ namespace Renrelor.Models
                                 System.Collections.Generic.List<Renrelor.DAL.Common.Entity> entites = new System.Collections.Generic.List<Entity>();
                                 entites.Add(switchEvent);
                                 // The event is written only after the service call returns; if
-                                // that call throws, nothing is recorded.
-                                DALManager.GetInstance().Queries.SetData(Renrelor.DAL.Common.Enums.ModificationType.Add,
-                                      Renrelor.DAL.Common.Enums.EntityTypes.SwitchEvent, entites);
+                                // that call throws, nothing is recorded. SetData reports a failed
+                                // write by returning false, so the user is told here.
+                                if (!DALManager.GetInstance().Queries.SetData(Renrelor.DAL.Common.Enums.ModificationType.Add,
+                                      Renrelor.DAL.Common.Enums.EntityTypes.SwitchEvent, entites))
+                                {
+                                    RenrelorMessageBox.ShowDialogInvoke("The switch port was changed, but the event could not be recorded.", "Error", RenrelorMessageBoxViewModel.MessageBoxButtonsOptions.Ok);
+                                }
                             }
                             else
                             {
@@ -155,10 +159,10 @@ namespace Renrelor.Models
                                 RenrelorMessageBox.ShowDialogInvoke("No Permition for this operation.", "Warning", RenrelorMessageBoxViewModel.MessageBoxButtonsOptions.Ok);
                             }
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
-                            // Any failure is swallowed, so the user gets no notice that the change
-                            // or the event write failed.
+                            // Any failure is shown to the user.
+                            RenrelorMessageBox.ShowDialogInvoke("The switch port operation failed: " + ex.Message, "Error", RenrelorMessageBoxViewModel.MessageBoxButtonsOptions.Ok);
                             return;
                         }
                     }

@@ -423,8 +423,7 @@ namespace Renrelor.ViewModels
         private void LoadDashboardDataCollection()
         {
             // Each call builds a new collection and swaps it in whole, so overlapping runs simply
-            // overwrite each other. Any exception is swallowed and the old counters stay on
-            // screen.
+            // overwrite each other. Any exception is logged and the old counters stay on screen.
             Task.Factory.StartNew(() =>
             {
                 try
@@ -531,8 +530,9 @@ namespace Renrelor.ViewModels
 
                     DashboardDataCollection = producedDashboardDataCollection;
                 }
-                catch
+                catch (Exception e)
                 {
+                    m_Logger.Error("LoadDashboardDataCollection Exception:", e);
                 }
             });
         }
@@ -566,7 +566,7 @@ namespace Renrelor.ViewModels
         #region Virtual functions
 
         /// <summary>
-        /// Hook for derived dashboards; called on show and on system throughput changes.
+        /// Hook for derived dashboards; called on show and on top data changes.
         /// </summary>
         protected virtual void LoadTopData()
         {

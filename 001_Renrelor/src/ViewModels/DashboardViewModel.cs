@@ -110,16 +110,15 @@ namespace Renrelor.ViewModels
 
         /// <summary>
         /// Runs the query off the calling thread; the lock serializes overlapping reloads of this
-        /// view model on the same collection instance.
+        /// view model.
         /// </summary>
         protected override void LoadActiveElements()
         {
             System.Threading.Tasks.Task.Factory.StartNew(() =>
             {
-                // The lock object is the collection instance, and the setter below replaces it, so
-                // a reload that starts after the swap locks a different object than one still
-                // running.
-                lock (m_ActiveElementsCollection)
+                // The lock object is this view model, not the collection, which the setter below
+                // replaces.
+                lock (this)
                 {
                     var allowedComponents = Globals.Instance.DALQueries.AllowedComponents;
                     ObservableCollection<AllowedComponentEntity> AllowedComp = new ObservableCollection<AllowedComponentEntity>();
@@ -153,10 +152,9 @@ namespace Renrelor.ViewModels
                     // The list is built in a local and swapped in whole, so getters never read a
                     // half-filled list.
                     m_TopElementsThroughput = TopElementsThroughputTemp;
-                    // Notifications only go out for indexes 1..Count; when a reload returns fewer
-                    // items, slots above the new count are not re-notified and keep their previous
-                    // bound values.
-                    for (int i = 1; i <= m_TopElementsThroughput.Count; i++)
+                    // All ten slots are notified, so when a reload returns fewer items, the slots
+                    // above the new count read null instead of keeping their previous values.
+                    for (int i = 1; i <= 10; i++)
                     {
                         OnPropertyChanged("TopElementsThroughput" + i);
                         OnPropertyChanged("TopElementsThroughputTitle" + i);
@@ -179,9 +177,10 @@ namespace Renrelor.ViewModels
 
                 foreach (TopDataEntity topData in Globals.Instance.DALQueries.TopDatas)
                 {
-                    // Zero-throughput rows are left out of the protocol pie, but they still add a
-                    // conversation bar and a flows slice.
-                    if (topData.Throughput != 0)
+                    // Zero-throughput rows, and rows whose protocol is missing from Protocols, are
+                    // left out of the protocol pie, but they still add a conversation bar and a
+                    // flows slice.
+                    if (topData.Throughput != 0 && Globals.Instance.DALQueries.Protocols.Any(item => item.ID == topData.ProtocolId))
                         pieData.Add(new PieSliceProtocolModel(Globals.Instance.DALQueries.Protocols.FirstOrDefault(item => item.ID == topData.ProtocolId).Protocol, topData.Throughput, true));
 
                     List<KeyValuePair<string, Int64>> a = new List<KeyValuePair<string, Int64>>();
@@ -203,8 +202,9 @@ namespace Renrelor.ViewModels
                 FlowsPieChartData = flowsData;
                 m_TopConversationsThroughput = TopConversationsThroughputTemp;
                 // Only the first ten conversation series are reachable through the numbered
-                // properties; any beyond ten are stored but never shown.
-                for (int i = 1; i <= m_TopConversationsThroughput.Count; i++)
+                // properties; any beyond ten are stored but never shown. All ten slots are
+                // notified, so slots above a smaller new count read null.
+                for (int i = 1; i <= 10; i++)
                 {
                     OnPropertyChanged("TopConversationsThroughput" + i);
                     OnPropertyChanged("TopConversationsThroughputTitle" + i);

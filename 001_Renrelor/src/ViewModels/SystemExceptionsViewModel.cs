@@ -395,6 +395,11 @@ namespace Renrelor.ViewModels
             }
             set
             {
+                // A cleared field (null) is ignored, and the previous value is kept, so a quick
+                // range always has a length.
+                if (value == null)
+                    return;
+
                 m_MinutesBack = value;
                 OnPropertyChanged("MinutesBack");
             }
@@ -542,8 +547,8 @@ namespace Renrelor.ViewModels
 
         /// <summary>
         /// The status update is saved before the comment insert. If the insert fails, the event
-        /// stays closed without its comment. The entity is marked Close in memory before saving, so
-        /// a failed save still leaves the row showing Close until the next refresh.
+        /// stays closed without its comment. The entity is marked Close in memory before saving, and
+        /// a failed save puts its old status back and adds no comment.
         /// </summary>
         void CloseException()
         {
@@ -551,10 +556,15 @@ namespace Renrelor.ViewModels
             {
                 // change  status to close in SystemEvents table
                 string oldStatus = string.Format("Status has changed from {0} to Close", m_SelectedRow.Status);
+                Status previousStatus = m_SelectedRow.Status;
                 m_SelectedRow.Status = Status.Close;
                 List<Entity> list = new List<Entity>();
                 list.Add(m_SelectedRow);
-                DALManager.GetInstance().Queries.SetData(ModificationType.Update, EntityTypes.Exception, list);
+                if (!DALManager.GetInstance().Queries.SetData(ModificationType.Update, EntityTypes.Exception, list))
+                {
+                    m_SelectedRow.Status = previousStatus;
+                    return;
+                }
 
                 // add comment to ExceptionsComments table
                 List<Entity> commentList = new List<Entity>();
@@ -609,8 +619,9 @@ namespace Renrelor.ViewModels
                     this.RunQuery();
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                m_Logger.Error("Filter Exception:", ex);
             }
         }
 
@@ -681,8 +692,8 @@ namespace Renrelor.ViewModels
             // A custom range keeps the fixed start and end captured by RunQuery.
             if (m_IsLastUpdate)
             {
-                // m_LastMinutesBack is an int? and .Value is read here, so a quick-range refresh
-                // with an empty MinutesBack field throws before the task starts.
+                // m_LastMinutesBack always has a value, because MinutesBack ignores a cleared
+                // field.
                 int minuteBack = m_LastSelectedMinutesBack == "Hours" ? m_LastMinutesBack.Value * 60 : m_LastMinutesBack.Value;
                 m_LastEndPeriod = System.DateTime.Now;
                 m_LastStartPeriod = m_LastEndPeriod.AddMinutes(-minuteBack);

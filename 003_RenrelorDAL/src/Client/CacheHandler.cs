@@ -163,8 +163,8 @@ namespace Renrelor.DAL.Client
         #region Properties
 
         /// <summary>
-        /// Setting true discards all cached rows and the full-load flag under the lock. Setting
-        /// false keeps them.
+        /// Setting true discards all cached rows and the full-load flag under the lock; lists
+        /// already handed out keep their rows. Setting false keeps them.
         /// </summary>
         public bool IsDirty
         {
@@ -181,8 +181,8 @@ namespace Renrelor.DAL.Client
                     if (m_IsDirty)
                     {
                         m_AllTableIsLoaded = false;
-                        m_EntityList.Clear();
-                        m_EntityDictionary.Clear();
+                        m_EntityList = new List<Entity>();
+                        m_EntityDictionary = new Dictionary<object, List<Entity>>();
                     }
                 }
 

@@ -7,6 +7,7 @@ namespace Renrelor.DAL.Client
     using System.Reflection;
     using log4net;
     using Renrelor.DAL.Common;
+    using Renrelor.DAL.Common.Base;
     using static Renrelor.DAL.Common.Enums;
 
 
@@ -37,6 +38,7 @@ namespace Renrelor.DAL.Client
         private System.Configuration.Configuration                  m_Configuration;
 
         private List<Enums.EntityTypes>                             m_ListOfForbiddenCacheableTable;
+        private TimeSpan                                            m_TimeoutsForDataBaseLock = new TimeSpan(0, 1, 0);
 
         #endregion
 
@@ -180,7 +182,11 @@ namespace Renrelor.DAL.Client
                 // Changes to types that have no handler are ignored.
                 if (m_CacheDictionary.TryGetValue(tableID, out cacheHandler))
                 {
+                    // The writer lock waits for reads of the table in progress, so none of them
+                    // stores its rows after they were discarded here.
+                    SmartEntityTableReaderWriterLock.Manager.AcquireWriterLock(m_TimeoutsForDataBaseLock, tableID);
                     cacheHandler.IsDirty = true;
+                    SmartEntityTableReaderWriterLock.Manager.ReleaseWriterLock(tableID);
                 }
             }
             catch (Exception ex)

@@ -84,10 +84,13 @@ namespace Renrelor.DAL.Client
             // Bucket key is minutes since midnight, floored to the slot size, keyed from the end
             // time of the traffic. Example: 13:47 gives 827 / 10 * 10 = 820. Keys range 0 to 1430.
             int averageTime = (((networkTraffic.EndTimeAction.Hour * 60 + networkTraffic.EndTimeAction.Minute) / AVERAGE_MINUTE_INTERVAL) * AVERAGE_MINUTE_INTERVAL);
-            m_TotalTrafficCounter.AddBitrate(averageTime, networkTraffic.Throughput);
-            m_TotalTrafficCounter.AddFlow(averageTime);
-            // The two per-key dictionaries are locked around their insert-or-update steps. The
-            // total counter above is updated with no lock.
+            lock (m_TotalTrafficCounter)
+            {
+                m_TotalTrafficCounter.AddBitrate(averageTime, networkTraffic.Throughput);
+                m_TotalTrafficCounter.AddFlow(averageTime);
+            }
+            // The two per-key dictionaries are locked around their insert-or-update steps, as is
+            // the total counter above.
             lock (m_ProtocolTrafficCounter)
             {
                 if (!m_ProtocolTrafficCounter.ContainsKey(networkTraffic.ProtocolId))
@@ -118,8 +121,11 @@ namespace Renrelor.DAL.Client
         /// </summary>
         public void ClearNetworkTraffic(int timeInMinute)
         {
-            m_TotalTrafficCounter.ClearBitrate(timeInMinute);
-            m_TotalTrafficCounter.ClearFlow(timeInMinute);
+            lock (m_TotalTrafficCounter)
+            {
+                m_TotalTrafficCounter.ClearBitrate(timeInMinute);
+                m_TotalTrafficCounter.ClearFlow(timeInMinute);
+            }
 
             lock (m_ProtocolTrafficCounter)
             {
@@ -157,9 +163,8 @@ namespace Renrelor.DAL.Client
         {
             long averageBitrate = 0;
             int averageTime = (((time.Hour * 60 + time.Minute) / AVERAGE_MINUTE_INTERVAL) * AVERAGE_MINUTE_INTERVAL);
-            // The indexer throws KeyNotFoundException when this protocol has never been seen or
-            // was deleted. No ContainsKey guard is used here.
-            if (m_ProtocolTrafficCounter[protocolId].Bitrate.ContainsKey(averageTime))
+            // A protocol never seen or deleted gives 0.
+            if (m_ProtocolTrafficCounter.ContainsKey(protocolId) && m_ProtocolTrafficCounter[protocolId].Bitrate.ContainsKey(averageTime))
             {
                 averageBitrate = m_ProtocolTrafficCounter[protocolId].Bitrate[averageTime];
             }
@@ -175,17 +180,16 @@ namespace Renrelor.DAL.Client
             {
                 int averageStartTime = (((startTime.Hour * 60 + startTime.Minute) / AVERAGE_MINUTE_INTERVAL) * AVERAGE_MINUTE_INTERVAL);
                 int averageEndTime = (((endTime.Hour * 60 + endTime.Minute) / AVERAGE_MINUTE_INTERVAL) * AVERAGE_MINUTE_INTERVAL);
-                // When both times fall in the same ten-minute slot, every slot in the counter is
-                // summed, not just that one slot. A same-date span on the same day can also land
-                // here whenever both ends share a slot.
-                if (averageStartTime == averageEndTime)
+                // When both times fall in the same ten-minute slot a whole day apart, every slot in
+                // the counter is summed. A shorter span in one slot reads that slot below.
+                if (averageStartTime == averageEndTime && (endTime - startTime).TotalMinutes >= AVERAGE_MINUTE_INTERVAL)
                 {
                     foreach (var item in trafficCounter.Bitrate)
                     {
                         averageBitrate += item.Value;
                     }
                 }
-                else if (averageEndTime > averageStartTime)
+                else if (averageEndTime >= averageStartTime)
                 {
                     int averageTime = averageStartTime;
                     // Both end slots are inclusive, so 10:05 to 10:25 reads slots 600, 610 and
@@ -260,15 +264,16 @@ namespace Renrelor.DAL.Client
             {
                 int averageStartTime = (((startTime.Hour * 60 + startTime.Minute) / AVERAGE_MINUTE_INTERVAL) * AVERAGE_MINUTE_INTERVAL);
                 int averageEndTime = (((endTime.Hour * 60 + endTime.Minute) / AVERAGE_MINUTE_INTERVAL) * AVERAGE_MINUTE_INTERVAL);
-                // Same-slot span sums all flow slots of the counter, matching the bitrate rule.
-                if (averageStartTime == averageEndTime)
+                // A same-slot span a whole day long sums all flow slots of the counter, matching
+                // the bitrate rule.
+                if (averageStartTime == averageEndTime && (endTime - startTime).TotalMinutes >= AVERAGE_MINUTE_INTERVAL)
                 {
                     foreach (var item in trafficCounter.Flows)
                     {
                         numberOfFlows += item.Value;
                     }
                 }
-                else if (averageEndTime > averageStartTime)
+                else if (averageEndTime >= averageStartTime)
                 {
                     int averageTime = averageStartTime;
                     while (averageTime <= averageEndTime)
@@ -326,8 +331,8 @@ namespace Renrelor.DAL.Client
         {
             long numberOfFlows = 0;
             int averageTime = (((time.Hour * 60 + time.Minute) / AVERAGE_MINUTE_INTERVAL) * AVERAGE_MINUTE_INTERVAL);
-            // Same rule as above: an unknown protocolId throws rather than returning 0.
-            if (m_ProtocolTrafficCounter[protocolId].Flows.ContainsKey(averageTime))
+            // Same rule as above: an unknown protocolId gives 0.
+            if (m_ProtocolTrafficCounter.ContainsKey(protocolId) && m_ProtocolTrafficCounter[protocolId].Flows.ContainsKey(averageTime))
             {
                 numberOfFlows = m_ProtocolTrafficCounter[protocolId].Flows[averageTime];
             }
@@ -476,8 +481,7 @@ namespace Renrelor.DAL.Client
         }
 
         /// <summary>
-        /// The category map is left null in this copy, so AddNetworkTraffic on the copy will fail
-        /// at the category step.
+        /// Both maps are copied, scaled by div.
         /// </summary>
         public NetworkAddressTrafficCounter(NetworkAddressTrafficCounter networkAddressTrafficCounter, int div)
         {
@@ -486,6 +490,11 @@ namespace Renrelor.DAL.Client
             foreach (var item in networkAddressTrafficCounter.ProtocolBitrateCounter)
             {
                 this.ProtocolBitrateCounter.Add(item.Key, (long)Math.Ceiling((double)item.Value / div));
+            }
+            this.CategoryBitrateCounter = new Dictionary<Renrelor.DAL.Common.Enums.Catgories, long>();
+            foreach (var item in networkAddressTrafficCounter.CategoryBitrateCounter)
+            {
+                this.CategoryBitrateCounter.Add(item.Key, (long)Math.Ceiling((double)item.Value / div));
             }
         }
 

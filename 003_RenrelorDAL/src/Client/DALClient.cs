@@ -117,15 +117,16 @@ namespace Renrelor.DAL.Client
         }
 
         /// <summary>
-        /// After a fault the channel is dropped and the subscription flag is cleared in finally,
-        /// even if Abort throws, so the next Subscribe registers again on a new channel.
+        /// After a fault the channel is dropped, if it is still the current client's, and the
+        /// subscription flag is cleared in finally, even if Abort throws, so the next Subscribe
+        /// registers again on a new channel.
         /// </summary>
         private void InnerDuplexChannel_Faulted(object sender, EventArgs e)
         {
             try
             {
                 m_logger.Debug("DALClient - CommunicationState is faulted for service client.");
-                if (m_Client != null)
+                if (m_Client != null && m_Client.InnerDuplexChannel == sender)
                 {
                     m_Client.Abort();
                     m_Client = null;
@@ -232,7 +233,7 @@ namespace Renrelor.DAL.Client
             {
                 m_logger.Error("DALClient - ClientReportAlive function thrown Exception: ", e);
                 // Mono leaves a broken channel Opened instead of faulting it.
-                InnerDuplexChannel_Faulted(this, EventArgs.Empty);
+                InnerDuplexChannel_Faulted(m_Client?.InnerDuplexChannel, EventArgs.Empty);
             }
         }
 
@@ -287,11 +288,12 @@ namespace Renrelor.DAL.Client
 
                 // The cache is looked up by entityKey alone, so a hit returns the cached rows
                 // whatever count was asked for, and totalEntry stays 0. Only a service call sets
-                // it.
+                // it. Rows cut short by the count are not cached.
                 if (!CacheManager.Manager.GetData(entityKey, out dataList))
                 {
                     dataList = Client.GetData(out totalEntry, entityKey, numberOfRrequiredEntry).ToList();
-                    CacheManager.Manager.UpdateCacheData(entityKey, dataList);
+                    if (dataList.Count < numberOfRrequiredEntry)
+                        CacheManager.Manager.UpdateCacheData(entityKey, dataList);
                 }
             }
             catch (EndpointNotFoundException e)

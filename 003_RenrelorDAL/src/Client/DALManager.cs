@@ -3,6 +3,7 @@ using Renrelor.DAL.Common.Base;
 using static Renrelor.DAL.Common.Enums;
 using log4net;
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
@@ -107,6 +108,7 @@ namespace Renrelor.DAL.Client
                     StartTimer();
 
                     Thread t = new Thread(new ThreadStart(reportHeartBeat));
+                    t.IsBackground = true;
                     t.Start();
                 }
                 catch (Exception ex)
@@ -247,8 +249,8 @@ namespace Renrelor.DAL.Client
 
 
             private Dictionary<String, ProtocolEntity> m_DictionaryProtocols;
-            Dictionary<String, IPDriver> m_KnownMACIPDriver = new Dictionary<string, IPDriver>();
-            Dictionary<String, ComponentIdWithVendor> m_KnownMACComponentIdWithVendor = new Dictionary<string, ComponentIdWithVendor>();
+            ConcurrentDictionary<String, IPDriver> m_KnownMACIPDriver = new ConcurrentDictionary<string, IPDriver>();
+            ConcurrentDictionary<String, ComponentIdWithVendor> m_KnownMACComponentIdWithVendor = new ConcurrentDictionary<string, ComponentIdWithVendor>();
             List<KnownMACEntity> m_KnownMACs;
             Dictionary<string, AllowedComponentEntity> m_AllowedComponentsDictionary;
             List<CameraVendorInformationEntity> m_CameraVendorInformationEntitys;
@@ -302,6 +304,9 @@ namespace Renrelor.DAL.Client
                         {
                             m_LastNetworkTraffics = null;
                         }
+                        break;
+                    case EntityTypes.AllowedComponent:
+                        m_AllowedComponentsDictionary = null;
                         break;
                     default:
                         break;
@@ -427,7 +432,7 @@ namespace Renrelor.DAL.Client
                         foreach (AllowedComponentEntity entity in allowedComponentEntitys)
                         {
                             string key = string.Format("{0}-{1}", entity.IPAddress, entity.MAC);
-                            allowedComponentsDictionary.Add(key, entity);
+                            allowedComponentsDictionary[key] = entity;
                         }
                     }
                     m_AllowedComponentsDictionary = allowedComponentsDictionary;
@@ -849,6 +854,9 @@ namespace Renrelor.DAL.Client
             {
                 get
                 {
+                    // Built again on the first read after the table changed.
+                    if (m_AllowedComponentsDictionary == null)
+                        InitializeAllowedComponentsDictionary();
                     return m_AllowedComponentsDictionary;
                 }
             }
@@ -1490,7 +1498,8 @@ namespace Renrelor.DAL.Client
                 foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.NetworkTraffic)))
                 {
                     NetworkTrafficEntity networkTrafficEntity = (NetworkTrafficEntity)entity;
-                    if (networkTrafficEntity.SourceIP == component.IPAddress && networkTrafficEntity.SourceMAC == component.MAC)
+                    if ((networkTrafficEntity.SourceIP == component.IPAddress && networkTrafficEntity.SourceMAC == component.MAC)
+                        || (networkTrafficEntity.DestinationIP == component.IPAddress && networkTrafficEntity.DestinationMAC == component.MAC))
                     {
                         String networkAddress;
                         if (networkTrafficEntity.SourceIP == component.IPAddress && networkTrafficEntity.SourceMAC == component.MAC)
@@ -1570,7 +1579,8 @@ namespace Renrelor.DAL.Client
                 foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.NetworkTraffic)))
                 {
                     NetworkTrafficEntity networkTrafficEntity = (NetworkTrafficEntity)entity;
-                    if (networkTrafficEntity.SourceIP == component.IPAddress && networkTrafficEntity.SourceMAC == component.MAC)
+                    if ((networkTrafficEntity.SourceIP == component.IPAddress && networkTrafficEntity.SourceMAC == component.MAC)
+                        || (networkTrafficEntity.DestinationIP == component.IPAddress && networkTrafficEntity.DestinationMAC == component.MAC))
                     {
                         String networkAddress;
                         if (networkTrafficEntity.SourceIP == component.IPAddress && networkTrafficEntity.SourceMAC == component.MAC)
@@ -1740,14 +1750,14 @@ namespace Renrelor.DAL.Client
                         {
                             ComponentIdWithVendor componentId = ComponentIdWithVendor.ComponentIdWithVendorDictionary[knownMAC.Name];
 
-                            m_KnownMACComponentIdWithVendor.Add(mac, componentId);
+                            m_KnownMACComponentIdWithVendor[mac] = componentId;
                             return componentId;
                         }
 
                     }
                 }
                 catch { }
-                m_KnownMACComponentIdWithVendor.Add(mac, null);
+                m_KnownMACComponentIdWithVendor[mac] = null;
 
                 return null;
             }
@@ -1780,12 +1790,12 @@ namespace Renrelor.DAL.Client
                             || cv.ComponentType == (int)Renrelor.DAL.Common.Enums.ComponentTypes.IpCameraSelf)
                         {
                             IPDriver ipDriver = GetIPDriver(cv.Vendor, true);
-                            m_KnownMACIPDriver.Add(key, ipDriver);
+                            m_KnownMACIPDriver[key] = ipDriver;
                             return ipDriver;
                         }
                     }
 
-                    m_KnownMACIPDriver.Add(key, null);
+                    m_KnownMACIPDriver[key] = null;
 
                 }
                 return null;

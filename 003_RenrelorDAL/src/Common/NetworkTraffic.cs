@@ -349,7 +349,7 @@ namespace Renrelor.DAL.Common
                         {
                             this.CategoryId = Catgories.Alarm;
                         }
-                        else if (edgeDeviceDriver.IsRegexMatch(HTTP_URL, "/cgi-bin/keep_alive[?]((.*)mode=(.*)protocol=rtp)|((.*)protocol=rtp(.*)mode=)"))
+                        else if (edgeDeviceDriver.IsRegexMatch(HTTP_URL, "/cgi-bin/keep_alive[?](((.*)mode=(.*)protocol=rtp)|((.*)protocol=rtp(.*)mode=))"))
                         {
                             this.CategoryId = Catgories.Video;
                             this.CategoryExtraData = "HTTP keep alive";

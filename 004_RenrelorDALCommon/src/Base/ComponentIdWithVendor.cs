@@ -12,6 +12,8 @@ namespace Renrelor.DAL.Common.Base
 
         private static Dictionary<string, ComponentIdWithVendor> m_ComponentIdWithVendorDictionary;
 
+        private static readonly object m_LoadLock = new object();
+
         #endregion
 
         #region Class Constructors
@@ -28,9 +30,12 @@ namespace Renrelor.DAL.Common.Base
         {
             get
             {
-                if (ComponentIdWithVendor.m_ComponentIdWithVendorDictionary == null)
-                    ComponentIdWithVendor.LoadComponentIdWithVendorDictionary();
-                return ComponentIdWithVendor.m_ComponentIdWithVendorDictionary;
+                lock (m_LoadLock)
+                {
+                    if (ComponentIdWithVendor.m_ComponentIdWithVendorDictionary == null)
+                        ComponentIdWithVendor.LoadComponentIdWithVendorDictionary();
+                    return ComponentIdWithVendor.m_ComponentIdWithVendorDictionary;
+                }
             }
         }
         private static void LoadComponentIdWithVendorDictionary()

@@ -54,14 +54,17 @@ namespace Renrelor.DAL.Common.Base
             try
             {
                 bytes = Encoding.UTF8.GetBytes(strEncrKey.Substring(0, 8));
-                DESCryptoServiceProvider dESCryptoServiceProvider = new DESCryptoServiceProvider();
-                byte[] bytes2 = Encoding.UTF8.GetBytes(strText);
-                MemoryStream memoryStream = new MemoryStream();
-                CryptoStream cryptoStream = new CryptoStream(memoryStream, dESCryptoServiceProvider.CreateEncryptor(bytes, rGBIV), CryptoStreamMode.Write);
-                cryptoStream.Write(bytes2, 0, bytes2.Length);
-                cryptoStream.FlushFinalBlock();
-                result = Convert.ToBase64String(memoryStream.ToArray());
-                return true;
+                using (DESCryptoServiceProvider dESCryptoServiceProvider = new DESCryptoServiceProvider())
+                using (MemoryStream memoryStream = new MemoryStream())
+                using (ICryptoTransform transform = dESCryptoServiceProvider.CreateEncryptor(bytes, rGBIV))
+                using (CryptoStream cryptoStream = new CryptoStream(memoryStream, transform, CryptoStreamMode.Write))
+                {
+                    byte[] bytes2 = Encoding.UTF8.GetBytes(strText);
+                    cryptoStream.Write(bytes2, 0, bytes2.Length);
+                    cryptoStream.FlushFinalBlock();
+                    result = Convert.ToBase64String(memoryStream.ToArray());
+                    return true;
+                }
             }
             catch (Exception)
             {
@@ -87,15 +90,18 @@ namespace Renrelor.DAL.Common.Base
             try
             {
                 bytes = Encoding.UTF8.GetBytes(sDecrKey.Substring(0, 8));
-                DESCryptoServiceProvider dESCryptoServiceProvider = new DESCryptoServiceProvider();
                 array = Convert.FromBase64String(strText);
-                MemoryStream memoryStream = new MemoryStream();
-                CryptoStream cryptoStream = new CryptoStream(memoryStream, dESCryptoServiceProvider.CreateDecryptor(bytes, rGBIV), CryptoStreamMode.Write);
-                cryptoStream.Write(array, 0, array.Length);
-                cryptoStream.FlushFinalBlock();
-                Encoding uTF = Encoding.UTF8;
-                result = uTF.GetString(memoryStream.ToArray());
-                return true;
+                using (DESCryptoServiceProvider dESCryptoServiceProvider = new DESCryptoServiceProvider())
+                using (MemoryStream memoryStream = new MemoryStream())
+                using (ICryptoTransform transform = dESCryptoServiceProvider.CreateDecryptor(bytes, rGBIV))
+                using (CryptoStream cryptoStream = new CryptoStream(memoryStream, transform, CryptoStreamMode.Write))
+                {
+                    cryptoStream.Write(array, 0, array.Length);
+                    cryptoStream.FlushFinalBlock();
+                    Encoding uTF = Encoding.UTF8;
+                    result = uTF.GetString(memoryStream.ToArray());
+                    return true;
+                }
             }
             catch (Exception)
             {

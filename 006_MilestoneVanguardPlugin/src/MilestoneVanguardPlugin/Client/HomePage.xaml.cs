@@ -32,6 +32,7 @@ namespace MilestoneVanguardPlugin.Client
         public override void Close()
         {
             m_ViewModel.IsViewModelShown = false;
+            m_ViewModel.Dispose();
         }
     }
 }

@@ -25,13 +25,13 @@ namespace Renrelor.ViewModels
         public HomePageViewModel()
         {
             // Subscribing here lets other parts of the plugin change the visible view through
-            // Globals. The handler stays attached for the life of Globals, so this instance is
-            // kept alive with it.
+            // Globals. The handler stays attached until Dispose, so this instance is kept alive
+            // until then.
             Globals.Instance.OnChangeSelectedMainViewEvent += OnChangeSelectedMainViewEvent;
             // Core runs on the host that the DAL uses: the item's address, else the DB setting.
             CoreManager.GetInstance().Initialize(!string.IsNullOrEmpty(Globals.Instance.ItemIP) ? Globals.Instance.ItemIP : Globals.Instance.DB);
             // The static Instance always points at the most recently constructed view model; an
-            // earlier instance keeps its subscription and its timer.
+            // earlier instance keeps its subscription and its timer until it is disposed.
             m_Instance = this;
             m_IsViewModelShown = false;
             m_SACDashboard = new Dashboard3ViewModel();
@@ -317,6 +317,19 @@ namespace Renrelor.ViewModels
         private void OnChangeSelectedMainViewEvent(string view)
         {
             SelectedMainView = view;
+        }
+
+        /// <summary>
+        /// Detaches from Globals and stops the status timer when the home page is closed.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                Globals.Instance.OnChangeSelectedMainViewEvent -= OnChangeSelectedMainViewEvent;
+                m_UpdateTimer.Dispose();
+            }
+            base.Dispose(disposing);
         }
 
         private string serverIP;
