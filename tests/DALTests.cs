@@ -94,6 +94,7 @@ namespace Renrelor.Tests
         public void CachedTablesAnswerUntilTheServiceReportsAChange()
         {
             var other = OtherClient();
+            Assert.True(Queries.InitializeAllCacheTable());
             Queries.SetData(ModificationType.Add, EntityTypes.SystemProbe, new List<Entity> { new SystemProbeEntity() });
             int cached = Queries.SystemProbes.Count;
             List<Entity> held = Queries.GetData(new EntityKey(EntityTypes.SystemProbe));
@@ -209,6 +210,9 @@ namespace Renrelor.Tests
             Assert.Null(Queries.GetIPDriver("10.0.0.9", "00408CAABBCC"));
             Assert.Equal(1001, Queries.GetComponentIdWithVendor("ACCC8E010203").Vendor);
             Assert.Null(Queries.GetComponentIdWithVendor("FFFFFF010203"));
+            // A vendor prefix added later is found for an address looked up before.
+            Queries.SetData(ModificationType.Add, EntityTypes.KnownMAC, new List<Entity> { new KnownMACEntity { Prefix = "FFFFFF", Name = "AxisComm" } });
+            Assert.True(ServicesFixture.WaitFor(() => Queries.GetComponentIdWithVendor("FFFFFF010203") != null));
             Assert.Equal("10.0.0.9", Queries.GetIPComponent("10.0.0.9", "00408CAABBCC").IPAddress);
             Assert.Null(Queries.GetIPComponent("10.0.0.9", "000000000000"));
             // A device allowed later is found too.

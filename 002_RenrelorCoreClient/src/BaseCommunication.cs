@@ -54,15 +54,16 @@ namespace Renrelor.Core.Client
 
                         // The fallback requires CloseTimeout, OpenTimeout, ReceiveTimeout,
                         // SendTimeout and MaxReceivedMessageSize in appSettings; a missing or
-                        // malformed value throws out of this getter, leaving the field non-null
-                        // but only partly set.
-                        m_NetTcpBinding = new NetTcpBinding();
-                        m_NetTcpBinding.Security.Mode = SecurityMode.None;
-                        m_NetTcpBinding.CloseTimeout = TimeSpan.Parse(MyConfiguration.AppSettings.Settings["CloseTimeout"].Value);
-                        m_NetTcpBinding.OpenTimeout = TimeSpan.Parse(MyConfiguration.AppSettings.Settings["OpenTimeout"].Value);
-                        m_NetTcpBinding.ReceiveTimeout = TimeSpan.Parse(MyConfiguration.AppSettings.Settings["ReceiveTimeout"].Value);
-                        m_NetTcpBinding.SendTimeout = TimeSpan.Parse(MyConfiguration.AppSettings.Settings["SendTimeout"].Value);
-                        m_NetTcpBinding.MaxReceivedMessageSize = int.Parse(MyConfiguration.AppSettings.Settings["MaxReceivedMessageSize"].Value);
+                        // malformed value throws out of this getter, leaving the field null, so
+                        // the next call reads the settings again.
+                        NetTcpBinding binding = new NetTcpBinding();
+                        binding.Security.Mode = SecurityMode.None;
+                        binding.CloseTimeout = TimeSpan.Parse(MyConfiguration.AppSettings.Settings["CloseTimeout"].Value);
+                        binding.OpenTimeout = TimeSpan.Parse(MyConfiguration.AppSettings.Settings["OpenTimeout"].Value);
+                        binding.ReceiveTimeout = TimeSpan.Parse(MyConfiguration.AppSettings.Settings["ReceiveTimeout"].Value);
+                        binding.SendTimeout = TimeSpan.Parse(MyConfiguration.AppSettings.Settings["SendTimeout"].Value);
+                        binding.MaxReceivedMessageSize = int.Parse(MyConfiguration.AppSettings.Settings["MaxReceivedMessageSize"].Value);
+                        m_NetTcpBinding = binding;
                         m_logger.Info("Load the default NetTcpBinding parameter from Renrelor.Common app.config");
                     }
                 }

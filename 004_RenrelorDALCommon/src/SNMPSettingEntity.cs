@@ -22,7 +22,7 @@ namespace Renrelor.DAL.Common
         #endregion
 
         #region Constructors
-        public SNMPSettingEntity() { }
+        public SNMPSettingEntity() { m_EntityType = Enums.EntityTypes.SNMPSetting; }
         public SNMPSettingEntity(int id, bool enabled, bool snmpV1Enabled, bool snmpV2Enabled, bool publicRead, 
             bool publicWrite, int snmpPort, int trapPort, bool snmpV3Enabled, int securityMethod, string userName, string password, string encryptionKey)
         {

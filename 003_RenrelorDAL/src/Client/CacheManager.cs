@@ -219,7 +219,7 @@ namespace Renrelor.DAL.Client
 
         public bool IsCacheable(EntityTypes entityType)
         {
-            // None and Version are never cached, and neither is any type named in the
+            // UNKNOWN, None and Version are never cached, and neither is any type named in the
             // configuration.
             if (ListOfForbiddenCacheableTable == null ||
                     ListOfForbiddenCacheableTable.Contains(entityType))
@@ -227,7 +227,7 @@ namespace Renrelor.DAL.Client
                     return false;
                 }
 
-                if(entityType == Enums.EntityTypes.None || entityType == Enums.EntityTypes.Version )
+                if(entityType == Enums.EntityTypes.None || entityType == Enums.EntityTypes.Version || entityType == Enums.EntityTypes.UNKNOWN)
                 {
                     return false;
                 }

@@ -271,10 +271,16 @@ namespace Renrelor.DAL.Client
 
             void OnTableChangedEvent(EntityTypes tableID)
             {
+                // The cached rows go first, so the lists cleared below are not rebuilt from them.
+                CacheManager.Manager.OnDataBaseChanged(tableID);
                 switch (tableID)
                 {
+                    case EntityTypes.VendorType:
+                    case EntityTypes.VendorSDK:
                     case EntityTypes.KnownMAC:
                         m_KnownMACs = null;
+                        m_KnownMACComponentIdWithVendor.Clear();
+                        m_KnownMACIPDriver.Clear();
                         break;
                     case EntityTypes.NetworkTraffic:
                         lock (m_LockNetworkTraffic)
