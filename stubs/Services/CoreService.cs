@@ -1,5 +1,5 @@
 // Stand-in for the Core service, this product's own server, which is not in these files. It serves
-// the contract in 002_RenrelorCoreClient/src/CoreService/ICommunicationsService.cs: it pushes
+// the contract in Renrelor.Core.Client/CoreService/ICommunicationsService.cs: it pushes
 // notifications (rows of the DAL stand-in's Notification table) to its subscribers, and reads the
 // traffic files of one folder, building each flow through the project's own traffic classes.
 using System;

@@ -1,5 +1,5 @@
 // Stand-in for the DAL service, this product's own server, which is not in these files. It serves
-// the contract in 003_RenrelorDAL/src/Client/RenrelorService/Reference.cs and keeps every table in
+// the contract in Renrelor.DAL/Client/RenrelorService/Reference.cs and keeps every table in
 // memory. It holds no licence: its License table allows no concurrent client and refuses writes.
 using System;
 using System.Collections.Generic;

@@ -8,7 +8,7 @@ using Renrelor.DAL.Common;
 namespace Renrelor.Services.StandIn
 {
     /// <summary>
-    /// The operations of 005_RenrelorNGSCoreClient/src/NGSCoreService/Reference.cs, as the service
+    /// The operations of Renrelor.NGS.Core.Client/NGSCoreService/Reference.cs, as the service
     /// side sees them.
     /// </summary>
     [ServiceContract(Name = "ICommunicationsService", Namespace = "http://tempuri.org/", SessionMode = SessionMode.Required)]
