@@ -26,9 +26,9 @@ namespace Renrelor.NGS.Core.Client
             {
                 // A new channel per call, closed after it; any failure, including an unreachable
                 // service, is logged and rethrown, so callers know the switch was not changed.
-                CommunicationsServiceClient p = new CommunicationsServiceClient(BaseCommunication.NetTcpBinding, new EndpointAddress(m_HostManager));
-                p.BuildNewMACTable(switchId);
-                p.Close();
+                CommunicationsServiceClient client = new CommunicationsServiceClient(BaseCommunication.NetTcpBinding, new EndpointAddress(m_HostManager));
+                client.BuildNewMACTable(switchId);
+                client.Close();
             }
             catch (Exception ex)
             {
@@ -44,9 +44,9 @@ namespace Renrelor.NGS.Core.Client
         {
             try
             {
-                CommunicationsServiceClient p = new CommunicationsServiceClient(BaseCommunication.NetTcpBinding, new EndpointAddress(m_HostManager));
-                p.EnableDisableSwitchPort(switchId, portId, disablePort);
-                p.Close();
+                CommunicationsServiceClient client = new CommunicationsServiceClient(BaseCommunication.NetTcpBinding, new EndpointAddress(m_HostManager));
+                client.EnableDisableSwitchPort(switchId, portId, disablePort);
+                client.Close();
             }
             catch (Exception ex)
             {
@@ -59,9 +59,9 @@ namespace Renrelor.NGS.Core.Client
         {
             try
             {
-                CommunicationsServiceClient p = new CommunicationsServiceClient(BaseCommunication.NetTcpBinding, new EndpointAddress(m_HostManager));
-                p.SendNotificationToTargerViaNGS(ngsName, targetId, exception);
-                p.Close();
+                CommunicationsServiceClient client = new CommunicationsServiceClient(BaseCommunication.NetTcpBinding, new EndpointAddress(m_HostManager));
+                client.SendNotificationToTargerViaNGS(ngsName, targetId, exception);
+                client.Close();
             }
             catch (Exception ex)
             {
