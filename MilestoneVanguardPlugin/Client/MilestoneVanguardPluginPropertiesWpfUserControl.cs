@@ -38,7 +38,7 @@ namespace MilestoneVanguardPlugin.Client
             // When ConfigItems is null, the combo box is left empty.
             if (_viewItemManager.ConfigItems != null)
             {
-                FillContent(_viewItemManager.ConfigItems, _viewItemManager.SomeId);
+                FillContent(_viewItemManager.ConfigItems, _viewItemManager.SelectedItemId);
             }
         }
 
@@ -78,7 +78,7 @@ namespace MilestoneVanguardPlugin.Client
         {
             // The cast assumes there is always a selection. Clear() in FillContent can raise this
             // handler with SelectedItem null.
-            _viewItemManager.SomeId = ((ComboBoxNode)comboBoxID.SelectedItem).Item.FQID.ObjectId;
+            _viewItemManager.SelectedItemId = ((ComboBoxNode)comboBoxID.SelectedItem).Item.FQID.ObjectId;
         }
     }
 

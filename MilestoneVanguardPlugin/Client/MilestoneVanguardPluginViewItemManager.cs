@@ -7,7 +7,7 @@ using VideoOS.Platform.Client;
 namespace MilestoneVanguardPlugin.Client
 {
     /// <summary>
-    /// One Vanguard view item: it shows the home page of the Vanguard item it is set to (SomeId),
+    /// One Vanguard view item: it shows the home page of the Vanguard item it is set to (SelectedItemId),
     /// or of the only one there is.
     /// </summary>
     public class MilestoneVanguardPluginViewItemManager : ViewItemManager
@@ -23,11 +23,11 @@ namespace MilestoneVanguardPlugin.Client
         /// <summary>
         /// The id of the Vanguard item the view item shows.
         /// </summary>
-        public Guid SomeId { get; set; }
+        public Guid SelectedItemId { get; set; }
 
         public Item SelectedItem
         {
-            get { return ConfigItems.FirstOrDefault(i => i.FQID.ObjectId == SomeId) ?? ConfigItems.FirstOrDefault(); }
+            get { return ConfigItems.FirstOrDefault(i => i.FQID.ObjectId == SelectedItemId) ?? ConfigItems.FirstOrDefault(); }
         }
 
         public override ViewItemWpfUserControl GenerateViewItemWpfUserControl()
