@@ -3,7 +3,7 @@ using System.Drawing;
 namespace MilestoneVanguardPlugin.Properties
 {
     /// <summary>
-    /// The plug-in's images, embedded in its assembly; both are a blank placeholder so far.
+    /// The plug-in's images, embedded in its assembly; both are a blank placeholder.
     /// </summary>
     internal static class Resources
     {
