@@ -26,7 +26,7 @@ namespace Renrelor.DAL.Common
                     // process's app.config. A library copied elsewhere reads the file next to it.
                     m_Configuration = ConfigurationManager.OpenExeConfiguration(Assembly.GetExecutingAssembly().Location);
                 }
-                return (System.Configuration.Configuration)m_Configuration;
+                return m_Configuration;
             }
         }
 
