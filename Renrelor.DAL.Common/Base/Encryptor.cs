@@ -98,8 +98,7 @@ namespace Renrelor.DAL.Common.Base
                 {
                     cryptoStream.Write(array, 0, array.Length);
                     cryptoStream.FlushFinalBlock();
-                    Encoding uTF = Encoding.UTF8;
-                    result = uTF.GetString(memoryStream.ToArray());
+                    result = Encoding.UTF8.GetString(memoryStream.ToArray());
                     return true;
                 }
             }

@@ -206,8 +206,7 @@ namespace Renrelor.DAL.Common.Base
         {
             if (!entityType.Equals(Enums.EntityTypes.Invalid))
             {
-                System.Threading.ReaderWriterLock readerWriterLock = GetReaderWriterLock(entityType);
-                readerWriterLock.AcquireReaderLock(millisecondsTimeout);
+                GetReaderWriterLock(entityType).AcquireReaderLock(millisecondsTimeout);
             }
         }
 
@@ -215,8 +214,7 @@ namespace Renrelor.DAL.Common.Base
         {
             if (!entityType.Equals(Enums.EntityTypes.Invalid))
             {
-                System.Threading.ReaderWriterLock readerWriterLock = GetReaderWriterLock(entityType);
-                readerWriterLock.AcquireReaderLock(timeout);
+                GetReaderWriterLock(entityType).AcquireReaderLock(timeout);
             }
         }
 
@@ -224,8 +222,7 @@ namespace Renrelor.DAL.Common.Base
         {
             if (!entityType.Equals(Enums.EntityTypes.Invalid))
             {
-                System.Threading.ReaderWriterLock readerWriterLock = GetReaderWriterLock(entityType);
-                readerWriterLock.AcquireWriterLock(millisecondsTimeout);
+                GetReaderWriterLock(entityType).AcquireWriterLock(millisecondsTimeout);
             }
         }
 
@@ -233,8 +230,7 @@ namespace Renrelor.DAL.Common.Base
         {
             if (!entityType.Equals(Enums.EntityTypes.Invalid))
             {
-                System.Threading.ReaderWriterLock readerWriterLock = GetReaderWriterLock(entityType);
-                readerWriterLock.AcquireWriterLock(timeout);
+                GetReaderWriterLock(entityType).AcquireWriterLock(timeout);
             }
         }
 
@@ -243,8 +239,7 @@ namespace Renrelor.DAL.Common.Base
         {
             if (!entityType.Equals(Enums.EntityTypes.Invalid))
             {
-                System.Threading.ReaderWriterLock readerWriterLock = GetReaderWriterLock(entityType);
-                readerWriterLock.ReleaseReaderLock();
+                GetReaderWriterLock(entityType).ReleaseReaderLock();
             }
         }
 
@@ -252,8 +247,7 @@ namespace Renrelor.DAL.Common.Base
         {
             if (!entityType.Equals(Enums.EntityTypes.Invalid))
             {
-                System.Threading.ReaderWriterLock readerWriterLock = GetReaderWriterLock(entityType);
-                readerWriterLock.ReleaseWriterLock();
+                GetReaderWriterLock(entityType).ReleaseWriterLock();
             }
         }
     }
