@@ -39,8 +39,8 @@ namespace Renrelor.DAL.Common.Base
 
         private static bool Encrypt(string strText, string strEncrKey, ref string result)
         {
-            byte[] bytes = new byte[0];
-            byte[] rGBIV = new byte[]
+            byte[] keyBytes = new byte[0];
+            byte[] iv = new byte[]
             {
                 18,
                 52,
@@ -53,14 +53,14 @@ namespace Renrelor.DAL.Common.Base
             };
             try
             {
-                bytes = Encoding.UTF8.GetBytes(strEncrKey.Substring(0, 8));
+                keyBytes = Encoding.UTF8.GetBytes(strEncrKey.Substring(0, 8));
                 using (DESCryptoServiceProvider dESCryptoServiceProvider = new DESCryptoServiceProvider())
                 using (MemoryStream memoryStream = new MemoryStream())
-                using (ICryptoTransform transform = dESCryptoServiceProvider.CreateEncryptor(bytes, rGBIV))
+                using (ICryptoTransform transform = dESCryptoServiceProvider.CreateEncryptor(keyBytes, iv))
                 using (CryptoStream cryptoStream = new CryptoStream(memoryStream, transform, CryptoStreamMode.Write))
                 {
-                    byte[] bytes2 = Encoding.UTF8.GetBytes(strText);
-                    cryptoStream.Write(bytes2, 0, bytes2.Length);
+                    byte[] textBytes = Encoding.UTF8.GetBytes(strText);
+                    cryptoStream.Write(textBytes, 0, textBytes.Length);
                     cryptoStream.FlushFinalBlock();
                     result = Convert.ToBase64String(memoryStream.ToArray());
                     return true;
@@ -74,8 +74,8 @@ namespace Renrelor.DAL.Common.Base
 
         private static bool Decrypt(string strText, string sDecrKey, ref string result)
         {
-            byte[] bytes = new byte[0];
-            byte[] rGBIV = new byte[]
+            byte[] keyBytes = new byte[0];
+            byte[] iv = new byte[]
             {
                 18,
                 52,
@@ -86,17 +86,17 @@ namespace Renrelor.DAL.Common.Base
                 205,
                 239
             };
-            byte[] array = new byte[strText.Length];
+            byte[] cipherBytes = new byte[strText.Length];
             try
             {
-                bytes = Encoding.UTF8.GetBytes(sDecrKey.Substring(0, 8));
-                array = Convert.FromBase64String(strText);
+                keyBytes = Encoding.UTF8.GetBytes(sDecrKey.Substring(0, 8));
+                cipherBytes = Convert.FromBase64String(strText);
                 using (DESCryptoServiceProvider dESCryptoServiceProvider = new DESCryptoServiceProvider())
                 using (MemoryStream memoryStream = new MemoryStream())
-                using (ICryptoTransform transform = dESCryptoServiceProvider.CreateDecryptor(bytes, rGBIV))
+                using (ICryptoTransform transform = dESCryptoServiceProvider.CreateDecryptor(keyBytes, iv))
                 using (CryptoStream cryptoStream = new CryptoStream(memoryStream, transform, CryptoStreamMode.Write))
                 {
-                    cryptoStream.Write(array, 0, array.Length);
+                    cryptoStream.Write(cipherBytes, 0, cipherBytes.Length);
                     cryptoStream.FlushFinalBlock();
                     result = Encoding.UTF8.GetString(memoryStream.ToArray());
                     return true;
