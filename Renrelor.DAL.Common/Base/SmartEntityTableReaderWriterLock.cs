@@ -65,7 +65,7 @@ namespace Renrelor.DAL.Common.Base
         private System.Threading.ReaderWriterLock m_NetworkRangeLock = new System.Threading.ReaderWriterLock();
         private System.Threading.ReaderWriterLock m_ProfileTrafficCounterLock = new System.Threading.ReaderWriterLock();
         private System.Threading.ReaderWriterLock m_TempProfileTrafficCounterLock = new System.Threading.ReaderWriterLock();
-        private System.Threading.ReaderWriterLock m_AllTableChanged = new System.Threading.ReaderWriterLock();
+        private System.Threading.ReaderWriterLock m_AllTableChangedLock = new System.Threading.ReaderWriterLock();
         private System.Threading.ReaderWriterLock m_USBConfigurationLock = new System.Threading.ReaderWriterLock();
         private System.Threading.ReaderWriterLock m_ProtectorLock = new System.Threading.ReaderWriterLock();
         #endregion
@@ -190,7 +190,7 @@ namespace Renrelor.DAL.Common.Base
                     readerWriterLock = m_TempProfileTrafficCounterLock;
                     break;
                 case Enums.EntityTypes.AllTableChanged:
-                    readerWriterLock = m_AllTableChanged;
+                    readerWriterLock = m_AllTableChangedLock;
                     break;
                 case Enums.EntityTypes.USBConfiguration:
                     readerWriterLock = m_USBConfigurationLock;
