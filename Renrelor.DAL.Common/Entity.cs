@@ -155,12 +155,12 @@ namespace Renrelor.DAL.Common
             if (ReferenceEquals(this, obj))
                 return true;
 
-            EntityKey objAsPart = obj as EntityKey;
-            if (objAsPart == null)
+            EntityKey otherKey = obj as EntityKey;
+            if (otherKey == null)
                 return false;
-            else if (objAsPart.entityType == entityType && objAsPart.key!= null && objAsPart.key.Equals(key))
+            else if (otherKey.entityType == entityType && otherKey.key!= null && otherKey.key.Equals(key))
                 return true;
-            else if (objAsPart.entityType == entityType && objAsPart.key == null && key == null && GetType() == typeof(EntityKey) && obj.GetType() == typeof(EntityKey))
+            else if (otherKey.entityType == entityType && otherKey.key == null && key == null && GetType() == typeof(EntityKey) && obj.GetType() == typeof(EntityKey))
                 return true;
 
             return false;
