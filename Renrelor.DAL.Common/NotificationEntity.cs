@@ -145,23 +145,23 @@ namespace Renrelor.DAL.Common
         }
 
         /// <summary>
-        /// Bit mask of enabled channels, not a count: message 1, sound 2, email 4, launch app 8.
+        /// Bit mask of enabled channels: message 1, sound 2, email 4, launch app 8.
         /// Message plus email gives 5; all four give 15.
         /// </summary>
-        public int NotificationEnabledCount
+        public int NotificationEnabledMask
         {
             get
             {
-                int count = 0;
+                int mask = 0;
 
                 // Each channel owns one bit, so every combination maps to a distinct value; keep
                 // the weights as powers of two.
-                if (m_IsMessageNotificationEnabled) count += 1;
-                if (m_IsSoundNotificationEnabled) count += 2;
-                if (m_IsEmailNotificationEnabled) count += 4;
-                if (m_IsLaunchAppNotificationEnabled) count += 8;
+                if (m_IsMessageNotificationEnabled) mask += 1;
+                if (m_IsSoundNotificationEnabled) mask += 2;
+                if (m_IsEmailNotificationEnabled) mask += 4;
+                if (m_IsLaunchAppNotificationEnabled) mask += 8;
 
-                return count;
+                return mask;
             }
         }
 
