@@ -108,25 +108,25 @@ namespace Renrelor.DAL.Common
 
             // LENGTH and UNIT_ID are long but are parsed as int. A value outside the int range
             // fails to parse and leaves the field at 0.
-            int iTemp = 0;
-            if (int.TryParse(transId, out iTemp))
+            int parsedValue = 0;
+            if (int.TryParse(transId, out parsedValue))
             {
-                this.TRANS_ID = iTemp;
+                this.TRANS_ID = parsedValue;
             }
 
-            if (int.TryParse(protoId, out iTemp))
+            if (int.TryParse(protoId, out parsedValue))
             {
-                this.PROTO_ID = iTemp;
+                this.PROTO_ID = parsedValue;
             }
 
-            if (int.TryParse(length, out iTemp))
+            if (int.TryParse(length, out parsedValue))
             {
-                this.LENGTH = iTemp;
+                this.LENGTH = parsedValue;
             }
 
-            if (int.TryParse(unitId, out iTemp))
+            if (int.TryParse(unitId, out parsedValue))
             {
-                this.UNIT_ID = iTemp;
+                this.UNIT_ID = parsedValue;
             }
             
             this.FUNC_CODE = funcCode;
