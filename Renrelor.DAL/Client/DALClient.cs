@@ -336,15 +336,15 @@ namespace Renrelor.DAL.Client
 
                 var entityArray = entityList.ToArray();
                 bool success = true;
-                var RealCopyTables = Client.SetData(modificationType, entityTypes, entityArray);
+                var changedTables = Client.SetData(modificationType, entityTypes, entityArray);
 
-                if (RealCopyTables != null)
+                if (changedTables != null)
                 {
-                    if (RealCopyTables.Length != 0)
+                    if (changedTables.Length != 0)
                     {
                         // A non-empty result is reported back to the service together with the
                         // same entities that were written.
-                        Client.UpdateTablesChanged(RealCopyTables, entityArray);
+                        Client.UpdateTablesChanged(changedTables, entityArray);
                     }
                     else
                     {
