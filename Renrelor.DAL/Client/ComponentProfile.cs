@@ -388,55 +388,55 @@ namespace Renrelor.DAL.Client
         public List<Entity> GetProfileTrafficCounters(EntityTypes entityType, string ipAddress, string mac, long div)
         {
             List<Entity> entities = new List<Entity>();
-            string data1 = string.Empty;
-            string data2 = string.Empty;
+            string throughputs = string.Empty;
+            string flows = string.Empty;
             foreach (var item in m_TotalTrafficCounter.Bitrate)
             {
-                data1 += string.Format("{0}{1}-{2}", string.IsNullOrEmpty(data1) ? "" : ",", item.Key, this.GetCeilingValue(item.Value, div));
+                throughputs += string.Format("{0}{1}-{2}", string.IsNullOrEmpty(throughputs) ? "" : ",", item.Key, this.GetCeilingValue(item.Value, div));
             }
 
             foreach (var item in m_TotalTrafficCounter.Flows)
             {
-                data2 += string.Format("{0}{1}-{2}", string.IsNullOrEmpty(data2) ? "" : ",", item.Key, this.GetCeilingValue(item.Value, div));
+                flows += string.Format("{0}{1}-{2}", string.IsNullOrEmpty(flows) ? "" : ",", item.Key, this.GetCeilingValue(item.Value, div));
             }
 
             // -1 marks the record that holds the totals.
-            entities.Add(new ProfileTrafficCounterEntity(entityType, ipAddress, mac, -1, data1, data2));
+            entities.Add(new ProfileTrafficCounterEntity(entityType, ipAddress, mac, -1, throughputs, flows));
 
             foreach (var trafficCounter in m_ProtocolTrafficCounter)
             {
-                data1 = string.Empty;
-                data2 = string.Empty;
+                throughputs = string.Empty;
+                flows = string.Empty;
                 foreach (var item in trafficCounter.Value.Bitrate)
                 {
-                    data1 += string.Format("{0}{1}-{2}", string.IsNullOrEmpty(data1) ? "" : ",", item.Key, this.GetCeilingValue(item.Value, div));
+                    throughputs += string.Format("{0}{1}-{2}", string.IsNullOrEmpty(throughputs) ? "" : ",", item.Key, this.GetCeilingValue(item.Value, div));
                 }
 
                 foreach (var item in trafficCounter.Value.Flows)
                 {
-                    data2 += string.Format("{0}{1}-{2}", string.IsNullOrEmpty(data2) ? "" : ",", item.Key, this.GetCeilingValue(item.Value, div));
+                    flows += string.Format("{0}{1}-{2}", string.IsNullOrEmpty(flows) ? "" : ",", item.Key, this.GetCeilingValue(item.Value, div));
                 }
 
-                entities.Add(new ProfileTrafficCounterEntity(entityType, ipAddress, mac, trafficCounter.Key, data1, data2));
+                entities.Add(new ProfileTrafficCounterEntity(entityType, ipAddress, mac, trafficCounter.Key, throughputs, flows));
             }
 
             foreach (var trafficCounter in m_CategoryTrafficCounter)
             {
-                data1 = string.Empty;
-                data2 = string.Empty;
+                throughputs = string.Empty;
+                flows = string.Empty;
                 foreach (var item in trafficCounter.Value.Bitrate)
                 {
-                    data1 += string.Format("{0}{1}-{2}", string.IsNullOrEmpty(data1) ? "" : ",", item.Key, this.GetCeilingValue(item.Value, div));
+                    throughputs += string.Format("{0}{1}-{2}", string.IsNullOrEmpty(throughputs) ? "" : ",", item.Key, this.GetCeilingValue(item.Value, div));
                 }
 
                 foreach (var item in trafficCounter.Value.Flows)
                 {
-                    data2 += string.Format("{0}{1}-{2}", string.IsNullOrEmpty(data2) ? "" : ",", item.Key, this.GetCeilingValue(item.Value, div));
+                    flows += string.Format("{0}{1}-{2}", string.IsNullOrEmpty(flows) ? "" : ",", item.Key, this.GetCeilingValue(item.Value, div));
                 }
 
                 // Category ids are shifted by 10000 to share the id column with protocol ids. This
                 // holds only while protocol ids stay below 10000.
-                entities.Add(new ProfileTrafficCounterEntity(entityType, ipAddress, mac, (int)trafficCounter.Key + 10000, data1, data2));
+                entities.Add(new ProfileTrafficCounterEntity(entityType, ipAddress, mac, (int)trafficCounter.Key + 10000, throughputs, flows));
             }
 
             return entities;
