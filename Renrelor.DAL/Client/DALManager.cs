@@ -329,18 +329,18 @@ namespace Renrelor.DAL.Client
             /// <returns></returns>
             public List<Entity> GetData(EntityKey entityKey)
             {
-                List<Entity> e = new List<Entity>();
+                List<Entity> dataList = new List<Entity>();
 
                 try
                 {
                     return m_DALClient.GetData(entityKey);
                 }
-                catch (Exception e1)
+                catch (Exception e)
                 {
-                    logger.Error("DALClient - GetData function thrown Exception: ", e1);
+                    logger.Error("DALClient - GetData function thrown Exception: ", e);
                 }
 
-                return e;
+                return dataList;
 
             }
             /// <summary>
@@ -719,22 +719,22 @@ namespace Renrelor.DAL.Client
             /// </summary>
             public List<EventEntity> GetEvents(EntityKey entityKey, int numberOfRrequiredEntry, out int totalEntry)
             {
-                List<EventEntity> eventEntity = new List<EventEntity>();
+                List<EventEntity> eventEntities = new List<EventEntity>();
 
                 try
                 {
                     foreach (var entity in m_DALClient.GetData(entityKey, numberOfRrequiredEntry, out totalEntry))
                     {
                         EventEntity ev = (EventEntity)entity;
-                        eventEntity.Add(ev);
+                        eventEntities.Add(ev);
                     }
 
-                    return eventEntity;
+                    return eventEntities;
                 }
                 catch
                 {
                     totalEntry = 0;
-                    return eventEntity;
+                    return eventEntities;
                 }
             }
 
@@ -1665,19 +1665,19 @@ namespace Renrelor.DAL.Client
 
             public List<ExceptionCommentEntity> GetExceptionComments(int id)
             {
-                List<ExceptionCommentEntity> ExceptionEntities = new List<ExceptionCommentEntity>();
+                List<ExceptionCommentEntity> exceptionComments = new List<ExceptionCommentEntity>();
                 try
                 {
                     foreach (var entity in m_DALClient.GetData(new EntityKey(EntityTypes.ExceptionComment, id)))
                     {
                         ExceptionCommentEntity e = (ExceptionCommentEntity)entity;
-                        ExceptionEntities.Add(e);
+                        exceptionComments.Add(e);
                     }
-                    return ExceptionEntities;
+                    return exceptionComments;
                 }
                 catch
                 {
-                    return ExceptionEntities;
+                    return exceptionComments;
                 }
             }
 
