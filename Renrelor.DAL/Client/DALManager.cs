@@ -1639,23 +1639,23 @@ namespace Renrelor.DAL.Client
                         foreach (String flow in flows)
                         {
                             String[] keyValue = flow.Split(new char[] { '-' });
-                            int parseResult;
-                            long parseLong;
+                            int timeInMinute;
+                            long value;
                             if (keyValue.Length >= 2
-                                && Int32.TryParse(keyValue[0], out parseResult)
-                                && Int64.TryParse(keyValue[1], out parseLong))
-                                trafficCounter.Flows.Add(parseResult, parseLong);
+                                && Int32.TryParse(keyValue[0], out timeInMinute)
+                                && Int64.TryParse(keyValue[1], out value))
+                                trafficCounter.Flows.Add(timeInMinute, value);
                         }
 
                         foreach (String throughput in throughputs)
                         {
                             String[] keyValue = throughput.Split(new char[] { '-' });
-                            int parseResult;
-                            long parseLong;
+                            int timeInMinute;
+                            long value;
                             if (keyValue.Length >= 2
-                                && Int32.TryParse(keyValue[0], out parseResult)
-                                && Int64.TryParse(keyValue[1], out parseLong))
-                                trafficCounter.Bitrate.Add(parseResult, parseLong);
+                                && Int32.TryParse(keyValue[0], out timeInMinute)
+                                && Int64.TryParse(keyValue[1], out value))
+                                trafficCounter.Bitrate.Add(timeInMinute, value);
                         }
                     }
                 }
