@@ -510,8 +510,7 @@ namespace Renrelor.DAL.Client
                             {
                                 foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.Protocol)))
                                 {
-                                    ProtocolEntity protocolEntity = (ProtocolEntity)entity;
-                                    m_Protocols.Add(protocolEntity);
+                                    m_Protocols.Add((ProtocolEntity)entity);
                                 }
                             }
                             catch { }
@@ -549,8 +548,7 @@ namespace Renrelor.DAL.Client
                     {
                         foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.UserDefinedRule)))
                         {
-                            UserDefinedRuleEntity userDefinedRule = (UserDefinedRuleEntity)entity;
-                            result.Add(userDefinedRule);
+                            result.Add((UserDefinedRuleEntity)entity);
                         }
                         return result;
                     }
@@ -577,8 +575,7 @@ namespace Renrelor.DAL.Client
                             {
                                 foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.NetworkTraffic)))
                                 {
-                                    NetworkTrafficEntity networkTrafficE = (NetworkTrafficEntity)entity;
-                                    m_NetworkTraffics.Add(networkTrafficE);
+                                    m_NetworkTraffics.Add((NetworkTrafficEntity)entity);
                                 }
                             }
                             catch { }
@@ -606,8 +603,7 @@ namespace Renrelor.DAL.Client
                             {
                                 foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.LastNetworkTraffic)))
                                 {
-                                    NetworkTrafficEntity networkTrafficE = (NetworkTrafficEntity)entity;
-                                    m_LastNetworkTraffics.Add(networkTrafficE);
+                                    m_LastNetworkTraffics.Add((NetworkTrafficEntity)entity);
                                 }
                             }
                             catch { }
@@ -725,8 +721,7 @@ namespace Renrelor.DAL.Client
                 {
                     foreach (var entity in m_DALClient.GetData(entityKey, numberOfRrequiredEntry, out totalEntry))
                     {
-                        EventEntity ev = (EventEntity)entity;
-                        eventEntities.Add(ev);
+                        eventEntities.Add((EventEntity)entity);
                     }
 
                     return eventEntities;
@@ -749,8 +744,7 @@ namespace Renrelor.DAL.Client
                 {
                     foreach (var entity in m_DALClient.GetData(timeRange, numberOfRrequiredEntry, out totalEntry))
                     {
-                        ExceptionEntity ev = (ExceptionEntity)entity;
-                        exceptionEntitys.Add(ev);
+                        exceptionEntitys.Add((ExceptionEntity)entity);
                     }
 
                     return exceptionEntitys;
@@ -775,8 +769,7 @@ namespace Renrelor.DAL.Client
 
                     foreach (var entity in m_DALClient.GetData(entityKey))
                     {
-                        ExceptionEntity ev = (ExceptionEntity)entity;
-                        exceptionEntitys.Add(ev);
+                        exceptionEntitys.Add((ExceptionEntity)entity);
                     }
 
                     return exceptionEntitys;
@@ -845,8 +838,7 @@ namespace Renrelor.DAL.Client
                     {
                         foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.AllowedComponent)))
                         {
-                            AllowedComponentEntity allowedComponentEntity = (AllowedComponentEntity)entity;
-                            result.Add(allowedComponentEntity);
+                            result.Add((AllowedComponentEntity)entity);
                         }
                         return result;
                     }
@@ -878,8 +870,7 @@ namespace Renrelor.DAL.Client
                     {
                         foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.ComponentType)))
                         {
-                            ComponentTypeEntity componentTypeEntity = (ComponentTypeEntity)entity;
-                            result.Add(componentTypeEntity);
+                            result.Add((ComponentTypeEntity)entity);
                         }
                         return result;
                     }
@@ -928,8 +919,7 @@ namespace Renrelor.DAL.Client
                     {
                         foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.VendorType)))
                         {
-                            VendorTypeEntity vendorTypeEntity = (VendorTypeEntity)entity;
-                            result.Add(vendorTypeEntity);
+                            result.Add((VendorTypeEntity)entity);
                         }
                         return result;
                     }
@@ -952,8 +942,7 @@ namespace Renrelor.DAL.Client
                     {
                         foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.VendorSDK)))
                         {
-                            VendorSDKEntity vendorSDKEntity = (VendorSDKEntity)entity;
-                            result.Add(vendorSDKEntity);
+                            result.Add((VendorSDKEntity)entity);
                         }
                         return result;
                     }
@@ -976,8 +965,7 @@ namespace Renrelor.DAL.Client
                     {
                         foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.TopData)))
                         {
-                            TopDataEntity topDataEntity = (TopDataEntity)entity;
-                            result.Add(topDataEntity);
+                            result.Add((TopDataEntity)entity);
                         }
                         return result;
                     }
@@ -1000,8 +988,7 @@ namespace Renrelor.DAL.Client
                     {
                         foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.SecurityGroup)))
                         {
-                            SecurityGroupEntity securityGroupEntity = (SecurityGroupEntity)entity;
-                            result.Add(securityGroupEntity);
+                            result.Add((SecurityGroupEntity)entity);
                         }
                         return result;
                     }
@@ -1024,8 +1011,7 @@ namespace Renrelor.DAL.Client
                     {
                         foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.SecurityUser)))
                         {
-                            SecurityUserEntity securityUserEntity = (SecurityUserEntity)entity;
-                            result.Add(securityUserEntity);
+                            result.Add((SecurityUserEntity)entity);
                         }
                         return result;
                     }
@@ -1048,8 +1034,7 @@ namespace Renrelor.DAL.Client
                     {
                         foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.SystemProbe)))
                         {
-                            SystemProbeEntity systemProbeEntity = (SystemProbeEntity)entity;
-                            result.Add(systemProbeEntity);
+                            result.Add((SystemProbeEntity)entity);
                         }
                         return result;
                     }
@@ -1072,8 +1057,7 @@ namespace Renrelor.DAL.Client
                     {
                         foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.SerialCommunication)))
                         {
-                            SerialCommunicationEntity serialCommunicationEntity = (SerialCommunicationEntity)entity;
-                            result.Add(serialCommunicationEntity);
+                            result.Add((SerialCommunicationEntity)entity);
                         }
                         return result;
                     }
@@ -1096,8 +1080,7 @@ namespace Renrelor.DAL.Client
                     {
                         foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.TCPCommunication)))
                         {
-                            TCPCommunicationEntity tcpCommunicationEntity = (TCPCommunicationEntity)entity;
-                            result.Add(tcpCommunicationEntity);
+                            result.Add((TCPCommunicationEntity)entity);
                         }
                         return result;
                     }
@@ -1120,8 +1103,7 @@ namespace Renrelor.DAL.Client
                     {
                         foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.NGSConfiguration)))
                         {
-                            NGSConfigurationEntity ngsConfigurationEntity = (NGSConfigurationEntity)entity;
-                            result.Add(ngsConfigurationEntity);
+                            result.Add((NGSConfigurationEntity)entity);
                         }
                         return result;
                     }
@@ -1144,8 +1126,7 @@ namespace Renrelor.DAL.Client
                     {
                         foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.SwitchConfiguration)))
                         {
-                            SwitchConfigurationEntity switchConfigurationEntity = (SwitchConfigurationEntity)entity;
-                            result.Add(switchConfigurationEntity);
+                            result.Add((SwitchConfigurationEntity)entity);
                         }
                         return result;
                     }
@@ -1172,8 +1153,7 @@ namespace Renrelor.DAL.Client
                             {
                                 foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.SwitchMAC)))
                                 {
-                                    SwitchMACEntity switchMACEntity = (SwitchMACEntity)entity;
-                                    m_SwitchMACs.Add(switchMACEntity);
+                                    m_SwitchMACs.Add((SwitchMACEntity)entity);
                                 }
                             }
                             catch
@@ -1197,8 +1177,7 @@ namespace Renrelor.DAL.Client
                     {
                         foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.SwitchEvent)))
                         {
-                            SwitchEventEntity switchEventEntity = (SwitchEventEntity)entity;
-                            result.Add(switchEventEntity);
+                            result.Add((SwitchEventEntity)entity);
                         }
                         return result;
                     }
@@ -1220,8 +1199,7 @@ namespace Renrelor.DAL.Client
                 {
                     foreach (var entity in m_DALClient.GetData(entityKey, numberOfRrequiredEntry, out totalEntry))
                     {
-                        SwitchEventEntity swev = (SwitchEventEntity)entity;
-                        switchEventEntitys.Add(swev);
+                        switchEventEntitys.Add((SwitchEventEntity)entity);
                     }
 
                     return switchEventEntitys;
@@ -1245,8 +1223,7 @@ namespace Renrelor.DAL.Client
                     {
                         foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.SystemThroughput)))
                         {
-                            SystemThroughputEntity systemThroughputEntity = (SystemThroughputEntity)entity;
-                            result.Add(systemThroughputEntity);
+                            result.Add((SystemThroughputEntity)entity);
                         }
                     }
                     catch { }
@@ -1265,8 +1242,7 @@ namespace Renrelor.DAL.Client
                     {
                         foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.Notification)))
                         {
-                            NotificationEntity notificationEntity = (NotificationEntity)entity;
-                            result.Add(notificationEntity);
+                            result.Add((NotificationEntity)entity);
                         }
                         return result;
                     }
@@ -1289,8 +1265,7 @@ namespace Renrelor.DAL.Client
                     {
                         foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.NetworkRange)))
                         {
-                            NetworkRangeEntity networkRangeEntity = (NetworkRangeEntity)entity;
-                            result.Add(networkRangeEntity);
+                            result.Add((NetworkRangeEntity)entity);
                         }
                         return result;
                     }
@@ -1313,8 +1288,7 @@ namespace Renrelor.DAL.Client
                     {
                         foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.Protector)))
                         {
-                            ProtectorEntity protectorEntity = (ProtectorEntity)entity;
-                            result.Add(protectorEntity);
+                            result.Add((ProtectorEntity)entity);
                         }
                         return result;
                     }
@@ -1337,8 +1311,7 @@ namespace Renrelor.DAL.Client
                     {
                         foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.USBConfiguration)))
                         {
-                            USBConfigurationEntity usbConfigurationEntity = (USBConfigurationEntity)entity;
-                            result.Add(usbConfigurationEntity);
+                            result.Add((USBConfigurationEntity)entity);
                         }
                         return result;
                     }
@@ -1363,8 +1336,7 @@ namespace Renrelor.DAL.Client
                         {
                             foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.KnownMAC)))
                             {
-                                KnownMACEntity knownMACEntity = (KnownMACEntity)entity;
-                                m_KnownMACs.Add(knownMACEntity);
+                                m_KnownMACs.Add((KnownMACEntity)entity);
                             }
                         }
                         catch
@@ -1406,8 +1378,7 @@ namespace Renrelor.DAL.Client
                     {
                         foreach (Entity entity in m_DALClient.GetData(new EntityKey(EntityTypes.SNMPMIB)))
                         {
-                            SNMPMIBEntity snmpMIBEntity = (SNMPMIBEntity)entity;
-                            result.Add(snmpMIBEntity);
+                            result.Add((SNMPMIBEntity)entity);
                         }
                         return result;
                     }
@@ -1515,8 +1486,7 @@ namespace Renrelor.DAL.Client
 
                         if (!result.SharedNetworkAddresses.ContainsKey(networkAddress))
                         {
-                            NetworkAddressTrafficCounter networkAddressTrafficCounter = new NetworkAddressTrafficCounter(true);
-                            result.SharedNetworkAddresses.Add(networkAddress, networkAddressTrafficCounter);
+                            result.SharedNetworkAddresses.Add(networkAddress, new NetworkAddressTrafficCounter(true));
                         }
 
                         foreach (KeyValuePair<int, long> protocolThroughputKeyValue in networkTrafficEntity.ProtocolThroughputs)
@@ -1596,8 +1566,7 @@ namespace Renrelor.DAL.Client
 
                         if (!result.SharedNetworkAddresses.ContainsKey(networkAddress))
                         {
-                            NetworkAddressTrafficCounter networkAddressTrafficCounter = new NetworkAddressTrafficCounter(true);
-                            result.SharedNetworkAddresses.Add(networkAddress, networkAddressTrafficCounter);
+                            result.SharedNetworkAddresses.Add(networkAddress, new NetworkAddressTrafficCounter(true));
                         }
 
                         foreach (KeyValuePair<int, long> protocolThroughputKeyValue in networkTrafficEntity.ProtocolThroughputs)
@@ -1670,8 +1639,7 @@ namespace Renrelor.DAL.Client
                 {
                     foreach (var entity in m_DALClient.GetData(new EntityKey(EntityTypes.ExceptionComment, id)))
                     {
-                        ExceptionCommentEntity e = (ExceptionCommentEntity)entity;
-                        exceptionComments.Add(e);
+                        exceptionComments.Add((ExceptionCommentEntity)entity);
                     }
                     return exceptionComments;
                 }
