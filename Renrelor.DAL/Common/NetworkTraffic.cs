@@ -210,8 +210,7 @@ namespace Renrelor.DAL.Common
 
             // The "UNKNOWN" check ignores case. When it matches, the layer-7 name from
             // protocolEntity replaces it, and the switches below compare against that name.
-            string strProtocolName = protocolName.ToUpper();
-            if (strProtocolName == "UNKNOWN")
+            if (protocolName.ToUpper() == "UNKNOWN")
             {
                 this.ProtocolName = protocolEntity.Protocol;
             }
