@@ -17,7 +17,6 @@ using Renrelor.ViewModels;
 using Renrelor.Views;
 using Renrelor.UserControls;
 using static Renrelor.DAL.Common.Enums;
-using CommonUI.Event;
 using CommonUI.UserControls;
 using CommonUI.Converters;
 

@@ -18,7 +18,6 @@ using Renrelor.Models;
 using Renrelor.Utilities;
 
 using log4net;
-using Renrelor.Descriptions;
 
 namespace Renrelor.ViewModels
 {
