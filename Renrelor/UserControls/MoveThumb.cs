@@ -243,7 +243,7 @@ namespace Renrelor.UserControls
                 foreach (MoveThumb moveThumb in m_SelectedMoveThumbs)
                 {
                     ContentControl cc = moveThumb.DataContext as ContentControl;
-                    if (cc != null && cc.Content is NetworkItem && (NetworkItem)cc.Content == networkItem)
+                    if (cc != null && cc.Content is NetworkItem && cc.Content == networkItem)
                     {
                         return true;
                     }

@@ -71,7 +71,7 @@ namespace Renrelor.Views
         /// </summary>
         private void AttachDragMoveToCostumeWindow()
         {
-            m_FrameworkElement = WrapperView as FrameworkElement;
+            m_FrameworkElement = WrapperView;
 
             if (m_FrameworkElement != null)
             {
