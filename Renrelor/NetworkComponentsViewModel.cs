@@ -261,9 +261,7 @@ namespace Renrelor
         public void LocateElementOnMap(ContentControl contentControl)
         {
             AllowedComponentEntity component = (AllowedComponentEntity)((NetworkItem)contentControl.Content).DataContext;
-            string ip = component.IPAddress;
-            string mac = component.MAC;
-            PhysicalMapViewModel.NetworkMap.LocateElement(ip, mac);
+            PhysicalMapViewModel.NetworkMap.LocateElement(component.IPAddress, component.MAC);
         }
 
         private void AddToolTipToContentControl(ContentControl contentControl, AllowedComponentEntity component)
@@ -874,15 +872,13 @@ namespace Renrelor
             m_DiscoveryAllowedComponents = new List<AllowedComponentEntity>();
             foreach (Entity entity in components)
             {
-                AllowedComponentEntity allowedComponent = (AllowedComponentEntity)entity;
-                m_DiscoveryAllowedComponents.Add(allowedComponent);
+                m_DiscoveryAllowedComponents.Add((AllowedComponentEntity)entity);
             }
 
             m_DiscoveryNetworkTraffics = new List<NetworkTrafficEntity>();
             foreach (Entity entity in networkTraffics)
             {
-                NetworkTrafficEntity networkTraffic = (NetworkTrafficEntity)entity;
-                m_DiscoveryNetworkTraffics.Add(networkTraffic);
+                m_DiscoveryNetworkTraffics.Add((NetworkTrafficEntity)entity);
             }
 
             UpdateComponentDataBaseChanged();
