@@ -317,9 +317,6 @@ namespace Renrelor.ViewModels
 
 
                         // New Oxy Chart
-                        List<KeyValuePair<string, long>> producedAreaChartSource = new List<KeyValuePair<string, long>>();
-
-
                         IList<OxyPlot.DataPoint> oxyAreaChartSource = new List<OxyPlot.DataPoint>();
                         foreach (KeyValuePair<string, long> kvp in TempproducedAreaChartSource)
                         {
@@ -429,7 +426,6 @@ namespace Renrelor.ViewModels
                 {
                     ObservableCollection<DashboardDataDisplayModel> producedDashboardDataCollection = new ObservableCollection<DashboardDataDisplayModel>();
 
-                    Object currCounter = new Object();
                     int totalCollectors = 0;
                     int uppedCollectors = 0;
                     int totalSwitches = 0;
