@@ -115,7 +115,7 @@ namespace Renrelor.ViewModels
 		private void InitializeEmptyRows()
 		{
 			ObservableCollection<object> emptyCollection = new ObservableCollection<object>();
-			for (int i = 0; i < 30; i++)
+			for (int i = 0; i < Globals.MAX_NUMBER_OF_EMPTY_ROWS_IN_TABLE; i++)
 				emptyCollection.Add(new object());
 			CollectionEmpty = emptyCollection;
 		}

@@ -211,7 +211,7 @@ namespace Renrelor.ViewModels
         private void InitializeEmptyRows()
         {
             ObservableCollection<Object> emptyCollection = new ObservableCollection<Object>();
-            for (int i = 0; i < 30; i++)
+            for (int i = 0; i < Globals.MAX_NUMBER_OF_EMPTY_ROWS_IN_TABLE; i++)
             {
                 emptyCollection.Add(new Object());
             }

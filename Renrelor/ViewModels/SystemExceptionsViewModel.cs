@@ -785,7 +785,7 @@ namespace Renrelor.ViewModels
         void InitializeEmptyRows()
         {
             ObservableCollection<object> emptyRows = new ObservableCollection<object>();
-            for (int i = 0; i < 30; i++)
+            for (int i = 0; i < Globals.MAX_NUMBER_OF_EMPTY_ROWS_IN_TABLE; i++)
                 emptyRows.Add(new object());
 
             this.CollectionEmpty = emptyRows;
