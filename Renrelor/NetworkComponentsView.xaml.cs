@@ -34,8 +34,8 @@ namespace Renrelor
 
             // The canvas has a fixed extent of 10000 x 10000 content units for the zoom control to
             // scroll and zoom over. At scale 0.5 it spans 5000 x 5000 on screen.
-            content.Width = 10000;
-            content.Height = 10000;
+            content.Width = Globals.CONTENT_WIDTH;
+            content.Height = Globals.CONTENT_HEIGHT;
         }
 
         /// <summary>

@@ -33,8 +33,8 @@ namespace Renrelor
 
             // The canvas has a fixed extent of 10000 x 10000 content units; at scale 2.0 it spans
             // 20000 x 20000 on screen.
-            content.Width = 10000;
-            content.Height = 10000;
+            content.Width = Globals.CONTENT_WIDTH;
+            content.Height = Globals.CONTENT_HEIGHT;
         }
 
         /// <summary>
