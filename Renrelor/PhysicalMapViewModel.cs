@@ -312,7 +312,7 @@ namespace Renrelor
                 // Endpoints with the "?" placeholder IP are named by their upper-case MAC instead.
                 connector.ToolTip = new HeaderedToolTip()
                 {
-                    Header = string.Format("{0} - {1}", (sourceComponent.IPAddress != "?" ? sourceComponent.IPAddress : sourceComponent.MAC.ToUpper()), (destComponent.IPAddress != "?" ? destComponent.IPAddress : destComponent.MAC.ToUpper())),
+                    Header = string.Format("{0} - {1}", (sourceComponent.IPAddress != UNKNOWN_IP ? sourceComponent.IPAddress : sourceComponent.MAC.ToUpper()), (destComponent.IPAddress != UNKNOWN_IP ? destComponent.IPAddress : destComponent.MAC.ToUpper())),
                     Content = strContent
                 };
                 // Connectors are drawn behind the nodes they join.
