@@ -60,7 +60,7 @@ namespace Renrelor
         private bool m_NeedToUpdateMap;
         private Visibility m_DiscoveryCommandVisibility;
         private ObservableCollection<AllowedComponentEntity> m_ComponentCollection;
-        private AllowedComponentEntity m_SelectedChannel;
+        private AllowedComponentEntity m_SelectedComponent;
         private Timer m_UpdateTimer;
 
         public NetworkComponentsViewModel(DragCanvas dragCanvas)
@@ -101,11 +101,11 @@ namespace Renrelor
         {
             get
             {
-                return m_SelectedChannel;
+                return m_SelectedComponent;
             }
             set
             {
-                m_SelectedChannel = value;
+                m_SelectedComponent = value;
                 OnPropertyChanged("SelectedComponent");
             }
         }

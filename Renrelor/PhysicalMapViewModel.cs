@@ -102,13 +102,13 @@ namespace Renrelor
             }
         }
 
-        private AllowedComponentEntity m_SelectedChannel;
+        private AllowedComponentEntity m_SelectedComponent;
         public AllowedComponentEntity SelectedComponent
         {
-            get { return m_SelectedChannel; }
+            get { return m_SelectedComponent; }
             set
             {
-                m_SelectedChannel = value;
+                m_SelectedComponent = value;
                 OnPropertyChanged("SelectedComponent");
             }
         }
