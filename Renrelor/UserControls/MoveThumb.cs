@@ -204,7 +204,7 @@ namespace Renrelor.UserControls
             }
         }
 
-        private bool IsSelectedMoveThumb()
+        private bool IsNotInSelectedList()
         {
             // Returns true when no thumb in the list shares this DataContext, that is, when this
             // thumb may be added.
@@ -224,7 +224,7 @@ namespace Renrelor.UserControls
         private bool AddToSelectedList()
         {
             // Returns true only when this call added the thumb.
-            if (IsSelectedMoveThumb())
+            if (IsNotInSelectedList())
             {
                 lock (m_SelectedMoveThumbs)
                 {
