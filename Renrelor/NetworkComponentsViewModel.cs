@@ -448,7 +448,7 @@ namespace Renrelor
                 // The protocol filter is rebuilt from the protocols actually seen on links, and
                 // the user's previous selection is kept by display name. New ICMP, UPnP and SSDP
                 // entries start unselected.
-                ObservableCollection<EntityWrapper> oldProtocolsList = new ObservableCollection<EntityWrapper>();
+                ObservableCollection<EntityWrapper> newProtocolsList = new ObservableCollection<EntityWrapper>();
                 foreach (ProtocolEntity newProtocol in protocolsList.OrderBy(c => c.Protocol))
                 {
                     EntityWrapper oldProtocol = ProtocolsList.FirstOrDefault(p => p.DisplayName == newProtocol.Protocol);
@@ -481,14 +481,14 @@ namespace Renrelor
                     {
                         OnPropertyChanged("ProtocolsList");
                     };
-                    oldProtocolsList.Add(entityWrapper);                    
+                    newProtocolsList.Add(entityWrapper);                    
                 }
 
                 // The list is cleared and refilled rather than replaced, because the selection
                 // view model holds a reference to this same collection.
                 ProtocolsList.Clear();
 
-                foreach (EntityWrapper entityWrapper in oldProtocolsList)
+                foreach (EntityWrapper entityWrapper in newProtocolsList)
                 {
                     ProtocolsList.Add(entityWrapper);
                 }
@@ -592,10 +592,10 @@ namespace Renrelor
                                     // hidden if either endpoint has a deselected type or vendor.
                                     // It stays visible only when at least one of its protocols is
                                     // selected, so a link with no protocols is hidden.
-                                    bool isSame = true;
+                                    bool isVisible = true;
                                     if (!m_IsShowRefProfileEnabled && (connector.NotSelectedBrush == m_OfflineBrush || connector.Tag == m_OfflineBrush))
                                     {
-                                        isSame = false;
+                                        isVisible = false;
                                     }
                                     else if (componentSource != null && componentDestination != null)
                                     {
@@ -607,12 +607,12 @@ namespace Renrelor
                                                 if (componentType.ID == componentSource.ComponentType ||
                                                     componentType.ID == componentDestination.ComponentType)
                                                 {
-                                                    isSame = false;
+                                                    isVisible = false;
                                                     break;
                                                 }
                                             }
                                         }
-                                        if (isSame)
+                                        if (isVisible)
                                         {
                                             foreach (EntityWrapper entityWrapper in VendorsList)
                                             {
@@ -622,27 +622,27 @@ namespace Renrelor
                                                     if (vendorType.ID == componentSource.Vendor ||
                                                         vendorType.ID == componentDestination.Vendor)
                                                     {
-                                                        isSame = false;
+                                                        isVisible = false;
                                                         break;
                                                     }
                                                 }
                                             }
                                         }
-                                        if (isSame)
+                                        if (isVisible)
                                         {
-                                            isSame = false;
+                                            isVisible = false;
                                             foreach (int protocolId in connector.Protocol)
                                             {
                                                 if (ProtocolsList.FirstOrDefault(p => p.IsSelected && ((ProtocolEntity)p.Value).ID == protocolId) != null)
                                                 {
-                                                    isSame = true;
+                                                    isVisible = true;
                                                     break;
                                                 }
                                             }
                                         }
                                     }
 
-                                    if (!isSame)
+                                    if (!isVisible)
                                     {
                                         child.Visibility = Visibility.Collapsed;
                                     }
@@ -663,7 +663,7 @@ namespace Renrelor
                                 AllowedComponentEntity currentComponent = (AllowedComponentEntity)networkItem.DataContext;
                                 if (currentComponent != null)
                                 {
-                                    bool isSame = true;
+                                    bool isVisible = true;
                                     if (currentComponent != null)
                                     {
                                         foreach (EntityWrapper entityWrapper in ElementTypesList)
@@ -673,7 +673,7 @@ namespace Renrelor
                                                 ComponentTypeEntity componentType = entityWrapper.Value as ComponentTypeEntity;
                                                 if (componentType.ID == currentComponent.ComponentType)
                                                 {
-                                                    isSame = false;
+                                                    isVisible = false;
                                                     break;
                                                 }
                                             }
@@ -685,14 +685,14 @@ namespace Renrelor
                                                 VendorTypeEntity vendorType = entityWrapper.Value as VendorTypeEntity;
                                                 if (vendorType.ID == currentComponent.Vendor)
                                                 {
-                                                    isSame = false;
+                                                    isVisible = false;
                                                     break;
                                                 }
                                             }
                                         }
                                     }
 
-                                    if (!isSame)
+                                    if (!isVisible)
                                     {
                                         child.Visibility = Visibility.Collapsed;
                                     }
