@@ -356,10 +356,10 @@ namespace Renrelor
                             var control = child as ContentControl;
                             if (control != null)
                             {
-                                var viewModel = control.Content as NetworkItem;
-                                if (viewModel != null)
+                                var networkItem = control.Content as NetworkItem;
+                                if (networkItem != null)
                                 {
-                                    viewModel.Dispose();
+                                    networkItem.Dispose();
                                 }
                             }
                         }
@@ -371,11 +371,11 @@ namespace Renrelor
                     m_SwitchConfiguration = Globals.Instance.DALQueries.SwitchConfigurations;
 
                     const double sxPosition = 250; // start position of X axis for the switch
-                    double sy = sxPosition;
+                    double switchX = sxPosition;
                     const int tyPosition = 5;
 
                     List<Entity> newSwitchList = new List<Entity>();
-                    List<Entity> uncornerItemList = new List<Entity>();
+                    List<Entity> newPortList = new List<Entity>();
                     List<NetworkItem> switchItemsOnMap = new List<NetworkItem>();
 
                     foreach (SwitchConfigurationEntity switchConfiguration in m_SwitchConfiguration.OrderBy(x => x.ID))
@@ -386,7 +386,7 @@ namespace Renrelor
                         {
                             // The X slot still advances for a skipped switch, so the default
                             // spacing of the remaining switches doesn't change when one drops out.
-                            sy += 590;
+                            switchX += 590;
                             continue;
                         }
 
@@ -413,12 +413,12 @@ namespace Renrelor
                             // 600, in ID order, so the third switch in ID order gets X 250 + 2*590
                             // = 1430. The chosen point is written back and saved below so it stays
                             // fixed on later loads.
-                            newPoint = new Point(sy, 600);
+                            newPoint = new Point(switchX, 600);
                             switchConfiguration.PointX = newPoint.X;
                             switchConfiguration.PointY = newPoint.Y;
                             newSwitchList.Add(switchConfiguration);
                         }
-                        sy += 590;
+                        switchX += 590;
 
                         string key = component.IPAddress + "-" + component.MAC.ToUpper();
                         NetworkItem switchItem = CreateNode(switchConfiguration.IP, newPoint, component, key, null, switchConfiguration);
@@ -513,7 +513,7 @@ namespace Renrelor
                                 portPoint = new Point(x + ((port.Port % 7) * 70), y + (port.Port / 7) * 70);
                                 port.PointX = portPoint.X;
                                 port.PointY = portPoint.Y;
-                                uncornerItemList.Add(port);
+                                newPortList.Add(port);
                             }
 
                             NetworkItem portItem = CreateNode(switchConfiguration.IP, portPoint,
@@ -527,9 +527,9 @@ namespace Renrelor
 
                     // Positions assigned by default in this pass are saved in one update per
                     // table, and only when there are any.
-                    if (uncornerItemList.Count > 0)
+                    if (newPortList.Count > 0)
                     {
-                        Globals.Instance.DALQueries.SetData(ModificationType.Update, EntityTypes.SwitchMAC, uncornerItemList);
+                        Globals.Instance.DALQueries.SetData(ModificationType.Update, EntityTypes.SwitchMAC, newPortList);
                     }
 
                     if (newSwitchList.Count > 0)
@@ -658,13 +658,13 @@ namespace Renrelor
                 // those links get no connector.
                 while (links.Count > 0)
                 {
-                    List<Tuple<SwitchConfigurationEntity, int>> tempList = new List<Tuple<SwitchConfigurationEntity, int>>();
+                    List<Tuple<SwitchConfigurationEntity, int>> linksToRemove = new List<Tuple<SwitchConfigurationEntity, int>>();
                     var link = links.FirstOrDefault(x => x.Value.Count == 1);
                     if (link.Key == null)
                     {
                         break;
                     }
-                    tempList.Add(link.Key);
+                    linksToRemove.Add(link.Key);
                     SwitchConfigurationEntity destination = link.Value.FirstOrDefault();
                     if (destination != null)
                     {
@@ -683,7 +683,7 @@ namespace Renrelor
                                     // seen is shown in the tooltip; if it owns none, the port
                                     // stays -1.
                                     destinationPort = item.Key.Item2;
-                                    tempList.Add(item.Key);
+                                    linksToRemove.Add(item.Key);
                                     continue;
                                 }
                                 else if (item.Value.Contains(destination))
@@ -699,7 +699,7 @@ namespace Renrelor
                                                         destination.IP, destinationPort);
                         AddConnector(map[link.Key.Item1], map[destination], configStr, Brushes.Gray);
                     }
-                    foreach (Tuple<SwitchConfigurationEntity, int> item in tempList)
+                    foreach (Tuple<SwitchConfigurationEntity, int> item in linksToRemove)
                     {
                         links.Remove(item);
                     }
