@@ -74,7 +74,7 @@ namespace Renrelor.ViewModels
         /// Static, so the lock serializes chart rebuilds across every dashboard instance, not just
         /// this one.
         /// </summary>
-        private static Object m_SystemThroughput = new Object();
+        private static Object m_SystemThroughputLock = new Object();
         #endregion
 
         #endregion
@@ -251,7 +251,7 @@ namespace Renrelor.ViewModels
             {
                 try
                 {
-                    lock (m_SystemThroughput)
+                    lock (m_SystemThroughputLock)
                     {
                         long maximumThroutput = 0;
 
@@ -395,9 +395,9 @@ namespace Renrelor.ViewModels
 
                         // Update Dashboard Counters
                         case EntityTypes.DashboardException:
-                            DashboardExceptionEntity dashboardExceptionExceptionEntity = Globals.Instance.DALQueries.DashboardException;
-                            LoadDashboardAlerts(dashboardExceptionExceptionEntity);
-                            UpdateShownElement(dashboardExceptionExceptionEntity);
+                            DashboardExceptionEntity dashboardException = Globals.Instance.DALQueries.DashboardException;
+                            LoadDashboardAlerts(dashboardException);
+                            UpdateShownElement(dashboardException);
                             break;
 
                         case EntityTypes.TopData:
