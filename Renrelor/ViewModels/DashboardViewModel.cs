@@ -139,13 +139,13 @@ namespace Renrelor.ViewModels
                     // components give fewer series.
                     foreach (var item in AllowedComp.OrderByDescending(a => a.TotalDayThroughput).Take(10))
                     {
-                        List<KeyValuePair<string, Int64>> a = new List<KeyValuePair<string, Int64>>();
-                        a.Add(new KeyValuePair<string, Int64>("", item.TotalDayThroughput));
+                        List<KeyValuePair<string, Int64>> seriesItems = new List<KeyValuePair<string, Int64>>();
+                        seriesItems.Add(new KeyValuePair<string, Int64>("", item.TotalDayThroughput));
 
                         TopElementsThroughputTemp.Add(new ColumnSeriesItem
                         {
                             Name = item.IPAddress,
-                            Items = a
+                            Items = seriesItems
                         });                      
                     }
 
@@ -183,13 +183,13 @@ namespace Renrelor.ViewModels
                     if (topData.Throughput != 0 && Globals.Instance.DALQueries.Protocols.Any(item => item.ID == topData.ProtocolId))
                         pieData.Add(new PieSliceProtocolModel(Globals.Instance.DALQueries.Protocols.FirstOrDefault(item => item.ID == topData.ProtocolId).Protocol, topData.Throughput, true));
 
-                    List<KeyValuePair<string, Int64>> a = new List<KeyValuePair<string, Int64>>();
-                    a.Add(new KeyValuePair<string, Int64>("", topData.ConversationsThroughputCount));
+                    List<KeyValuePair<string, Int64>> seriesItems = new List<KeyValuePair<string, Int64>>();
+                    seriesItems.Add(new KeyValuePair<string, Int64>("", topData.ConversationsThroughputCount));
 
                     TopConversationsThroughputTemp.Add(new ColumnSeriesItem
                     {
                         Name = topData.ConversationsThroughputName,
-                        Items = a
+                        Items = seriesItems
                     });
 
                     // Flows slices are added without a zero check, unlike the protocol slices.
