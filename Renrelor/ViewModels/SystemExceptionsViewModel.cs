@@ -105,10 +105,10 @@ namespace Renrelor.ViewModels
 
             // The IP list is ordered with IPComparer, and duplicate addresses are skipped so that
             // each one appears once after "All".
-            foreach (AllowedComponentEntity n in Globals.Instance.DALQueries.AllowedComponents.OrderBy(a => a.IPAddress, new Globals.IPComparer()))
+            foreach (AllowedComponentEntity component in Globals.Instance.DALQueries.AllowedComponents.OrderBy(a => a.IPAddress, new Globals.IPComparer()))
             {
-                if (!m_IPCollection.Contains(n.IPAddress))
-                    m_IPCollection.Add(n.IPAddress);
+                if (!m_IPCollection.Contains(component.IPAddress))
+                    m_IPCollection.Add(component.IPAddress);
             }
 
             InitializeEmptyRows();
@@ -500,11 +500,11 @@ namespace Renrelor.ViewModels
             {
                 m_ContentWrapperWindow = new ContentWrapperWindow();
 
-                AlertSummaryViewModel mUserSummaryVM = new AlertSummaryViewModel(m_SelectedRow);
-                mUserSummaryVM.CurrentWrapperViewModel = mUserSummaryVM;
-                mUserSummaryVM.CurrentWrapperViewModel.WrapperWindowTitle = "Alert Summary";
+                AlertSummaryViewModel alertSummaryViewModel = new AlertSummaryViewModel(m_SelectedRow);
+                alertSummaryViewModel.CurrentWrapperViewModel = alertSummaryViewModel;
+                alertSummaryViewModel.CurrentWrapperViewModel.WrapperWindowTitle = "Alert Summary";
 
-                m_ContentWrapperWindow.DataContext = mUserSummaryVM;
+                m_ContentWrapperWindow.DataContext = alertSummaryViewModel;
 
 
 
@@ -555,12 +555,12 @@ namespace Renrelor.ViewModels
             try
             {
                 // change  status to close in SystemEvents table
-                string oldStatus = string.Format("Status has changed from {0} to Close", m_SelectedRow.Status);
+                string statusComment = string.Format("Status has changed from {0} to Close", m_SelectedRow.Status);
                 Status previousStatus = m_SelectedRow.Status;
                 m_SelectedRow.Status = Status.Close;
-                List<Entity> list = new List<Entity>();
-                list.Add(m_SelectedRow);
-                if (!DALManager.GetInstance().Queries.SetData(ModificationType.Update, EntityTypes.Exception, list))
+                List<Entity> exceptionList = new List<Entity>();
+                exceptionList.Add(m_SelectedRow);
+                if (!DALManager.GetInstance().Queries.SetData(ModificationType.Update, EntityTypes.Exception, exceptionList))
                 {
                     m_SelectedRow.Status = previousStatus;
                     return;
@@ -568,7 +568,7 @@ namespace Renrelor.ViewModels
 
                 // add comment to ExceptionsComments table
                 List<Entity> commentList = new List<Entity>();
-                commentList.Add(new ExceptionCommentEntity(m_SelectedRow.Id, DateTime.UtcNow, "Milestone System", oldStatus));
+                commentList.Add(new ExceptionCommentEntity(m_SelectedRow.Id, DateTime.UtcNow, "Milestone System", statusComment));
                 DALManager.GetInstance().Queries.SetData(ModificationType.Add, EntityTypes.ExceptionComment, commentList);
             }
             catch (Exception ex)
