@@ -577,13 +577,13 @@ namespace Renrelor.Utilities
             {
                 try
                 {
-                    int st1 = Convert.ToInt32(str1);
-                    int st2 = Convert.ToInt32(str2);
-                    if (st1 > st2)
+                    int number1 = Convert.ToInt32(str1);
+                    int number2 = Convert.ToInt32(str2);
+                    if (number1 > number2)
                     {
                         return 1;
                     }
-                    else if (st1 < st2)
+                    else if (number1 < number2)
                     {
                         return -1;
                     }
