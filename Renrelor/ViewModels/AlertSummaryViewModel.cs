@@ -155,10 +155,8 @@ namespace Renrelor.ViewModels
 
 
 		/// <summary>
-		/// Description: Add a functionality of locating an element on a map, the user can use in the summary window. 
-		///              Once the user will select an element on the summary window, and will press on the "Locate on map" button,
-		///              we will check if the detected element is on our map. If it is, we will navigate to that location and 
-		///              highlight it.
+		/// The "Locate on map" button of the summary window: looks for the selected event's element
+		/// on the physical map and, when it is there, shows the map with the element highlighted.
 		/// </summary>
 		private void LocateElementOnMap()
 		{

@@ -67,7 +67,7 @@ namespace Renrelor.ViewModels
         private string m_SystemThroughputFirstDate;
         private string m_SystemThroughputLastDate;
 
-        // New Oxy Chart
+        // OxyPlot chart
         private IList<OxyPlot.DataPoint> m_OxyAreaChartSource;
 
         /// <summary>
@@ -316,7 +316,7 @@ namespace Renrelor.ViewModels
                         MaximumAxisLabel = (long)((maximumThroutput) * 1.1);
 
 
-                        // New Oxy Chart
+                        // OxyPlot chart
                         IList<OxyPlot.DataPoint> oxyAreaChartSource = new List<OxyPlot.DataPoint>();
                         foreach (KeyValuePair<string, long> kvp in TempproducedAreaChartSource)
                         {

@@ -779,7 +779,7 @@ namespace Renrelor.ViewModels
         }
 
         /// <summary>
-        /// Thirty placeholder objects, presumably filler rows for the bound grid. They do not
+        /// Thirty placeholder objects, filler rows for the bound grid. They do not
         /// depend on the data.
         /// </summary>
         void InitializeEmptyRows()
